@@ -1,0 +1,20 @@
+using System.Runtime.InteropServices;
+
+namespace Melvenor.ScanApp.Model
+{
+    [StructLayout(LayoutKind.Sequential, Pack = 2)]
+    public class BITMAPINFOHEADER
+    {
+        public int biSize;
+        public int biWidth;
+        public int biHeight;
+        public short biPlanes;
+        public short biBitCount;
+        public int biCompression;
+        public int biSizeImage;
+        public int biXPelsPerMeter;
+        public int biYPelsPerMeter;
+        public int biClrUsed;
+        public int biClrImportant;
+    }
+}
