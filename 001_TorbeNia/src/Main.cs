@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.Windows.Forms;
 
-using System.BaseApp;
 using System.Reflection;
 using System.IO;
 using DSkin.Forms;
@@ -14,20 +13,11 @@ using DSkin;
 using DSkin.DirectUI;
 using System.Drawing;
 using System.Security.Cryptography;
-using System.DataUtil;
-using Melvenor.ScanApp.Ex.Delegates;
-using Melvenor.ScanApp.Ex.Util;
 using Melvenor.ScanApp.Ex;
-using Melvenor.ScanApp.r;
 using Melvenor.ScanApp.Model;
-using Melvenor.ScanApp.Ex.db;
 using Melvenor.ScanApp.Ex.Global;
-using Melvenor.ScanApp.Window;
-using Melvenor.ScanApp.Ex.I;
-using Melvenor.ScanApp.Ex.model;
 using Melvenor.ScanApp.Properties;
 using Melvenor.ScanApp.Data;
-using Melvenor.ScanApp.Scan;
 
 namespace Melvenor.ScanApp
 {

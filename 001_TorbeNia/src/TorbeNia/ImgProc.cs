@@ -245,7 +245,7 @@ namespace Melvenor.ScanApp
                 switch (Color)
                 {
                     case ColorMode.Gray:
-                        b = Ex.Image.ImageHelper.RgbToGray(b);
+                        b = Ex.Image.ImageHelper.RGB2Gray(b);
                         break;
                     case ColorMode.BW:
                         b = Ex.Image.ImageHelper.GTo2Bit(Ex.Image.ImageHelper.RGB2Gray(b), Threshold);

@@ -568,14 +568,14 @@ namespace Melvenor.ScanApp
         //! 其他的实用方法
         protected IntPtr GetPixelInfo(IntPtr bmpptr)
         {
-            DSkin.NativeMethods.BITMAPINFOHEADER bi;
+            Melvenor.ScanApp.Model.BITMAPINFOHEADER bi;
             Rectangle rc = new Rectangle();
             LogHelper.Init().WriterLog("GetPixelInfo,start");
             int imagePtr = 0;
             try
             {
                 //BITMAPINFOHEADER定义了DIB的尺寸和格式
-                bi = new DSkin.NativeMethods.BITMAPINFOHEADER();
+                bi = new Melvenor.ScanApp.Model.BITMAPINFOHEADER();
                 //Marshal.PtrToStructure将非托管内存块中的所有数据编组到由bi托管的对象中
                 Marshal.PtrToStructure(bmpptr, bi);
                 //获得bitmap的宽度和高度

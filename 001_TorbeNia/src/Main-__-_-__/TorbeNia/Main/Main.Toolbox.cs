@@ -22,7 +22,7 @@ namespace Melvenor.ScanApp
                 Directory.CreateDirectory(StaticData.DataFolder);
                 using (StreamWriter sw = new StreamWriter(Path.Combine(StaticData.DataFolder, StaticData.SettingDefaultFile)))
                 {
-                    sw.Write(Melvenor.ScanApp.Properties.Resources._21);
+                    sw.Write(Melvenor.ScanApp.Properties.Resources.Setting_Default);
                 }
             }
             File.Copy(Path.Combine(StaticData.DataFolder, StaticData.SettingDefaultFile), Path.Combine(StaticData.DataFolder, StaticData.SettingFile));

@@ -2,8 +2,6 @@ using DSkin;
 using DSkin.Controls;
 using DSkin.DirectUI;
 using DSkin.Forms;
-using Melvenor.ScanApp.DB.Access;
-using Melvenor.ScanApp.Ex.Extentions;
 using Melvenor.ScanApp.Ex.Global;
 using Melvenor.ScanApp.Ex.Image;
 using Melvenor.ScanApp.Model;

@@ -1,0 +1,15 @@
+#!/bin/bash
+# 在 Mono 下启动 ScanApp；没有显示器时用 xvfb-run。
+# 先构建程序与 stubs/ 里的替身，再设好 Windows 上才有的运行环境。
+set -e
+cd "$(dirname "$0")"
+dotnet build ScanApp.csproj -nologo -v q >/dev/null
+BIN="$PWD/bin/Debug"
+if [ -f stubs/win32/Makefile ]; then make -s -C stubs/win32 OUT="$BIN"; fi
+export MONO_IOMAP=all
+export TEMP="${TEMP:-/tmp}"
+if [ -f "$BIN/libkernel32.so" ]; then export LD_PRELOAD="$BIN/libkernel32.so${LD_PRELOAD:+:$LD_PRELOAD}"; fi
+if [ -z "$DISPLAY" ]; then
+    exec xvfb-run -a -s "-screen 0 1366x768x24" mono "$BIN/ScanApp.exe" "$@"
+fi
+exec mono "$BIN/ScanApp.exe" "$@"
