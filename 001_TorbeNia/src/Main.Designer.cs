@@ -182,7 +182,7 @@ namespace Melvenor.ScanApp
             this.dSkinPanel_top_left.Controls.Add(this.dSkinToolStrip_top_left);
             this.dSkinPanel_top_left.Location = new Point(0, 28);
             this.dSkinPanel_top_left.Name = "dSkinPanel_top_left";
-            this.dSkinPanel_top_left.Size = new Size(1010, 46);
+            this.dSkinPanel_top_left.Size = new Size(975, 46);
             this.dSkinToolStrip_top_left.BackColor = Color.Transparent;
             this.dSkinToolStrip_top_left.Dock = DockStyle.Fill;
             this.dSkinToolStrip_top_left.GripStyle = ToolStripGripStyle.Hidden;
@@ -225,9 +225,9 @@ namespace Melvenor.ScanApp
             //
             this.dSkinPanel_top_right.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             this.dSkinPanel_top_right.Controls.Add(this.dSkinToolStrip_top_right);
-            this.dSkinPanel_top_right.Location = new Point(1018, 28);
+            this.dSkinPanel_top_right.Location = new Point(980, 28);
             this.dSkinPanel_top_right.Name = "dSkinPanel_top_right";
-            this.dSkinPanel_top_right.Size = new Size(246, 46);
+            this.dSkinPanel_top_right.Size = new Size(284, 46);
             this.dSkinToolStrip_top_right.BackColor = Color.Transparent;
             this.dSkinToolStrip_top_right.Dock = DockStyle.Fill;
             this.dSkinToolStrip_top_right.GripStyle = ToolStripGripStyle.Hidden;
