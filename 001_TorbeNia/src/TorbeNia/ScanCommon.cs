@@ -667,7 +667,7 @@ namespace Melvenor.ScanApp
                     LogHelper.Init().WriteDetailLog("ConvImageCom GetPGD end");
 
                     LogHelper.Init().WriteDetailLog("ConvImageCom ToYSXZ start");
-                    bmpPGD = ImageHelper.ToYSXZ(bmpPGD, Sd.ColorChange / 250);
+                    bmpPGD = ImageHelper.ToYSXZ(bmpPGD, Sd.ColorChange / 250f);
                     LogHelper.Init().WriteDetailLog("ConvImageCom ToYSXZ end");
                 }
                 else
