@@ -346,6 +346,7 @@ namespace Melvenor.ScanApp
                 if (File.Exists(StaticData.TestImageFile))
                 {
                     isSM = true;
+                    StaticData.ImageFolder = formConfig.ImageFolder;
 
                     string temp = StaticData.TempDataFolder + Guid.NewGuid() + ".jpg";
                     File.Copy(StaticData.TestImageFile, temp, true);
