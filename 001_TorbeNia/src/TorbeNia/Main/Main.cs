@@ -607,9 +607,9 @@ namespace Melvenor.ScanApp
                 if (drDisplay == System.Windows.Forms.DialogResult.Yes)
                 {
                     dSkinPanel_Center_right.Controls.Clear();
+                    pictureBox1.Image = null;
                     pictureBox1 = new PictureBox();
 
-                    pictureBox1.Image = null;
                     pictureBox1.Refresh();
                     image_Source.Dispose();
                     image_Source = null;
