@@ -645,7 +645,7 @@ namespace Melvenor.ScanApp
         {
             string strPath = System.IO.Path.Combine(Application.StartupPath, StaticData.HelpFile);
             if (File.Exists(strPath))
-                System.Diagnostics.Process.Start(strPath);
+                ShellHelper.Open(strPath);
         }
 
         private void toolStripButton_Open_Click(object sender, EventArgs e)
@@ -653,7 +653,7 @@ namespace Melvenor.ScanApp
             LogHelper.Init().WriterLog("toolStripButton start");
             if (!string.IsNullOrEmpty(StaticData.ImageFolder) && Directory.Exists(StaticData.ImageFolder))
             {
-                Process.Start(StaticData.ImageFolder);
+                ShellHelper.Open(StaticData.ImageFolder);
             }
         }
 
@@ -739,7 +739,7 @@ namespace Melvenor.ScanApp
 
         public void UpdateAppConfig(string key, string newValue)
         {
-            System.Configuration.Configuration configuration = ConfigurationManager.OpenExeConfiguration(System.IO.Path.GetFileName(Application.ExecutablePath));
+            System.Configuration.Configuration configuration = ConfigurationManager.OpenExeConfiguration(Application.ExecutablePath);
             if (configuration.AppSettings.Settings[key].Value != newValue)
             {
                 configuration.AppSettings.Settings[key].Value = newValue;
