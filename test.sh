@@ -19,4 +19,5 @@ export TEMP="$HOME/tmp"
 mkdir -p "$TEMP"
 if [ -f "$TBIN/libkernel32.so" ]; then export LD_PRELOAD="$TBIN/libkernel32.so"; fi
 cd "$TBIN"
-xvfb-run -a -s "-screen 0 1366x768x24" mono xunit.console.exe ScanApp.Tests.dll -parallel none "$@"
+# -noshadow：不做影子复制，程序集留在测试目录，Mono 才能在它旁边找到替身 .so（如 libmapi32.so）
+xvfb-run -a -s "-screen 0 1366x768x24" mono xunit.console.exe ScanApp.Tests.dll -parallel none -noshadow "$@"
