@@ -3,11 +3,15 @@
 # 先构建程序与 stubs/ 里的替身，再设好 Windows 上才有的运行环境。
 set -e
 cd "$(dirname "$0")"
-dotnet build ScanApp.csproj -nologo -v q >/dev/null
 BIN="$PWD/bin/Debug"
+# 只在还没构建时构建：构建会用 App.config 覆盖 ScanApp.exe.config，冲掉语言菜单的选择
+[ -f "$BIN/ScanApp.exe" ] || dotnet build ScanApp.csproj -nologo -v q >/dev/null
 if [ -f stubs/win32/Makefile ]; then make -s -C stubs/win32 OUT="$BIN"; fi
 export MONO_IOMAP=all
 export TEMP="${TEMP:-/tmp}"
+# 邮件替身（libmapi32.so）把邮件写成 .eml 放到这里
+export MAIL_OUTBOX="${MAIL_OUTBOX:-$TEMP/outbox}"
+mkdir -p "$MAIL_OUTBOX"
 if [ -f "$BIN/libkernel32.so" ]; then export LD_PRELOAD="$BIN/libkernel32.so${LD_PRELOAD:+:$LD_PRELOAD}"; fi
 if [ -z "$DISPLAY" ]; then
     exec xvfb-run -a -s "-screen 0 1366x768x24" mono "$BIN/ScanApp.exe" "$@"
