@@ -1,6 +1,6 @@
 #!/bin/bash
 # 在 Mono 下启动 ScanApp；没有显示器时用 xvfb-run。
-# 先构建程序与 stubs/ 里的替身，再设好 Windows 上才有的运行环境。
+# 还没构建时先构建，再构建 stubs/ 里的替身，设好 Windows 上才有的运行环境。
 set -e
 cd "$(dirname "$0")"
 BIN="$PWD/bin/Debug"
