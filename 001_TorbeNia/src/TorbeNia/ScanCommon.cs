@@ -571,7 +571,7 @@ namespace Melvenor.ScanApp
             Melvenor.ScanApp.Model.BITMAPINFOHEADER bi;
             Rectangle rc = new Rectangle();
             LogHelper.Init().WriterLog("GetPixelInfo,start");
-            int imagePtr = 0;
+            long imagePtr = 0;
             try
             {
                 //BITMAPINFOHEADER定义了DIB的尺寸和格式
@@ -593,7 +593,7 @@ namespace Melvenor.ScanApp
                 //如果biClrUsed是0，则使用的颜色数目由NativeMethods.BITMAPINFOHEADER.biBitCount来确定
                 if (numColors == 0 && bi.biBitCount <= 8)
                     numColors = 1 << bi.biBitCount;
-                imagePtr = (int)(IntPtr)bmpptr + bi.biSize + numColors * 4;
+                imagePtr = (long)bmpptr + bi.biSize + numColors * 4;
             }
             catch (Exception e)
             {
@@ -667,7 +667,7 @@ namespace Melvenor.ScanApp
                     LogHelper.Init().WriteDetailLog("ConvImageCom GetPGD end");
 
                     LogHelper.Init().WriteDetailLog("ConvImageCom ToYSXZ start");
-                    bmpPGD = ImageHelper.ToYSXZ(bmpPGD, Sd.ColorChange / 250);
+                    bmpPGD = ImageHelper.ToYSXZ(bmpPGD, Sd.ColorChange / 250f);
                     LogHelper.Init().WriteDetailLog("ConvImageCom ToYSXZ end");
                 }
                 else

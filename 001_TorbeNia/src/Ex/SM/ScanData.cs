@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 
 namespace Melvenor.ScanApp.Ex.SM
@@ -41,10 +40,34 @@ namespace Melvenor.ScanApp.Ex.SM
             bool isChanegDPI, int zoom, int rotate, int displayRes, int format, int displayColor, bool isPreview, bool doSharp,
             bool saveToOnePdfChecked, bool isInsertToOnePdf)
         {
-            throw new NotImplementedException();
+            Color = color;
+            ResolutionRatio = resolutionRatio;
+            Size = size;
+            Count = count;
+            IsUserSetRange = isUserSetRange;
+            Range = range;
+            IsChanegDPI = isChanegDPI;
+            Zoom = zoom;
+            Rotate = rotate;
+            DisplayRes = displayRes;
+            Format = format;
+            DisplayColor = displayColor;
+            IsPreview = isPreview;
+            DoSharp = doSharp;
+            SaveToOnePdfChecked = saveToOnePdfChecked;
+            IsInsertToOnePdf = isInsertToOnePdf;
         }
 
-        public void SetConfig(int gamma, int fz, int dbd, int ld, int colorChange, int sd) { throw new NotImplementedException(); }
+        //高级设置：伽马、阈值、对比度、亮度、颜色校正、色调
+        public void SetConfig(int gamma, int fz, int dbd, int ld, int colorChange, int sd)
+        {
+            GAMMA = gamma;
+            FZ = fz;
+            DBD = dbd;
+            LD = ld;
+            ColorChange = colorChange;
+            SD = sd;
+        }
 
         public short Color { get; set; }
         public short ResolutionRatio { get; set; }
