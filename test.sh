@@ -19,4 +19,4 @@ export TEMP="$HOME/tmp"
 mkdir -p "$TEMP"
 if [ -f "$TBIN/libkernel32.so" ]; then export LD_PRELOAD="$TBIN/libkernel32.so"; fi
 cd "$TBIN"
-xvfb-run -a -s "-screen 0 1366x768x24" mono xunit.console.exe ScanApp.Tests.dll -parallel none "$@"
+xvfb-run -a -s "-screen 0 1366x768x24" mono xunit.console.exe ScanApp.Tests.dll -parallel none -noshadow "$@"
