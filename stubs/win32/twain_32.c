@@ -46,7 +46,7 @@ static uint32_t *load_bmp(const char *file, int *w, int *h)
         *h = abs(ht);
         stride = ((*w * bpp + 31) & ~31) >> 3;
         fseek(f, 14 + hs, SEEK_SET);
-        if (bpp == 8 && fread(pal, 1, 1024, f)) {}
+        if (bpp == 8) fread(pal, 4, 256, f);
         row = malloc(stride);
         px = malloc(sizeof(uint32_t) * *w * *h);
         fseek(f, off, SEEK_SET);
@@ -143,8 +143,8 @@ uint16_t DSM_Entry(TW_IDENTITY *origin, TW_IDENTITY *dest, uint32_t dg, uint16_t
     case 0x10004: /* DAT_PARENT：MSG_OPENDSM / MSG_CLOSEDSM */
         if (msg == 0x301) origin->Id = ++appid;
         return RC_SUCCESS;
-    case 0x10003: /* DAT_IDENTITY：MSG_GETDEFAULT / MSG_OPENDS / MSG_CLOSEDS */
-        if (msg == 0x403 || msg == 0x401) {
+    case 0x10003: /* DAT_IDENTITY：MSG_OPENDS（打开唯一的扫描仪）/ MSG_CLOSEDS */
+        if (msg == 0x401) {
             TW_IDENTITY *id = data;
             memset(id, 0, sizeof *id);
             id->Id = 1;
@@ -152,7 +152,7 @@ uint16_t DSM_Entry(TW_IDENTITY *origin, TW_IDENTITY *dest, uint32_t dg, uint16_t
             id->SupportedGroups = 3;
             strcpy(id->Manufacturer, "Melvenor");
             strcpy(id->ProductName, "Stand-in Scanner");
-            if (msg == 0x401) { pixeltype = 2; xres = yres = 300; size = 0; xfercount = -1; feeder = 0; ready = pending = 0; }
+            pixeltype = 2; xres = yres = 300; size = 0; xfercount = -1; feeder = 0; ready = pending = 0;
         }
         return RC_SUCCESS;
     case 0x10001: /* DAT_CAPABILITY：MSG_SET */
