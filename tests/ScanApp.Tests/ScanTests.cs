@@ -53,7 +53,7 @@ namespace ScanApp.Tests
                 ev.AddEventHandler(scan, Delegate.CreateDelegate(ev.EventHandlerType, add.Target, add.Method));
                 type.GetMethod("AddMessageFilter").Invoke(scan, null);
                 System.Threading.Tasks.Task.Run(() => type.GetMethod("StartScan").Invoke(scan, new object[] { sd }));
-                Func<bool> done = () => { lock (events) return events.Exists(e => e.EventStr == lastEvent || e.EventStr == "exit" || e.EventStr == "error"); };
+                Func<bool> done = () => { lock (events) return events.Exists(e => e.EventStr == lastEvent || e.EventStr == "exit" || e.EventStr == "error" || e.EventStr == "inError"); };
                 try
                 {
                     for (int i = 0; i < 300 && !done(); i++)
