@@ -64,8 +64,8 @@ namespace Melvenor.ScanApp
         private void ClearPictureBox()
         {
             dSkinPanel_Center_right.Controls.Clear();
-            pictureBox1 = new PictureBox();
             pictureBox1.Image = null;
+            pictureBox1 = new PictureBox();
             pictureBox1.Refresh();
             if (image_Source != null)
                 image_Source.Dispose();
