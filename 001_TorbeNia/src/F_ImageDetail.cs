@@ -22,8 +22,8 @@ namespace Melvenor.ScanApp
         public F_ImageDetail()
         {
             InitializeComponent();
-            button_ok.Text = Language.OK;
-            button_cancel.Text = Language.Cancel;
+            button_ok.Text = Global.Language.OK;
+            button_cancel.Text = Global.Language.Cancel;
         }
 
         /// <summary>

@@ -60,8 +60,6 @@ namespace Melvenor.ScanApp.Ex.Global
         public static string ThresholdValue { get { return Get("ThresholdValue"); } }
         public static string ColorCorrection { get { return Get("ColorCorrection"); } }
         public static string Tone { get { return Get("Tone"); } }
-        public static string OK { get { return Get("OK"); } }
-        public static string Cancel { get { return Get("Cancel"); } }
         public static string HintMsg06 { get { return Get("HintMsg06"); } }
         public static string HintMsg07 { get { return Get("HintMsg07"); } }
         public static string HintMsg08 { get { return Get("HintMsg08"); } }
