@@ -58,6 +58,8 @@ namespace ScanApp.Tests
                 {
                     for (int i = 0; i < 300 && !done(); i++)
                     {
+                        //程序里进度条不停重绘，窗口消息经消息过滤器交给扫描仪；这里靠重绘窗体
+                        form.Invalidate();
                         Application.DoEvents();
                         System.Threading.Thread.Sleep(100);
                     }
