@@ -44,31 +44,6 @@ namespace ScanApp.Tests
             return File.Exists(file) ? File.ReadAllText(file).Trim() : null;
         }
 
-        /// <summary>执行 action，关掉其间弹出的消息框并返回它的文字</summary>
-        static string CatchMessage(Action action)
-        {
-            string text = null;
-            var timer = new System.Windows.Forms.Timer { Interval = 200 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form f in Application.OpenForms)
-                {
-                    FieldInfo field = f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
-                    if (field != null)
-                    {
-                        timer.Stop();
-                        text = (string)field.GetValue(f);
-                        f.Close();
-                        return;
-                    }
-                }
-            };
-            timer.Start();
-            action();
-            timer.Stop();
-            return text;
-        }
-
         /// <summary>像语言菜单那样改配置里的 Language，再像重新启动那样重新读取</summary>
         static void UseLanguage(string name)
         {

@@ -53,7 +53,8 @@ namespace ScanApp.Tests
                 ev.AddEventHandler(scan, Delegate.CreateDelegate(ev.EventHandlerType, add.Target, add.Method));
                 type.GetMethod("AddMessageFilter").Invoke(scan, null);
                 System.Threading.Tasks.Task.Run(() => type.GetMethod("StartScan").Invoke(scan, new object[] { sd }));
-                Func<bool> done = () => { lock (events) return events.Exists(e => e.EventStr == lastEvent || e.EventStr == "exit" || e.EventStr == "error" || e.EventStr == "inError"); };
+                //也等传输任务结束（finish）：它还在取页时，下一个测试的扫描页会被它取走
+                Func<bool> done = () => { lock (events) return events.Exists(e => e.EventStr == "exit" || e.EventStr == "error" || e.EventStr == "inError") || events.Exists(e => e.EventStr == lastEvent) && events.Exists(e => e.EventStr == "finish"); };
                 try
                 {
                     for (int i = 0; i < 300 && !done(); i++)

@@ -56,5 +56,29 @@ namespace ScanApp.Tests
         {
             return Field<ComboBox>(main, name);
         }
+
+        /// <summary>执行 action，以 answer 回答其间弹出的每个消息框，返回第一个的文字</summary>
+        public static string CatchMessage(Action action, DialogResult answer = DialogResult.OK)
+        {
+            string text = null;
+            var timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms)
+                {
+                    FieldInfo field = f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+                    if (field != null)
+                    {
+                        if (text == null) text = (string)field.GetValue(f);
+                        f.DialogResult = answer;
+                        return;
+                    }
+                }
+            };
+            timer.Start();
+            action();
+            timer.Stop();
+            return text;
+        }
     }
 }

@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Melvenor.ScanApp.Ex.Global;
+using Xunit;
+using Xunit.Abstractions;
+using static ScanApp.Tests.TestUtil;
+
+[assembly: TestCollectionOrderer("ScanApp.Tests.PageTestsFirst", "ScanApp.Tests")]
+
+namespace ScanApp.Tests
+{
+    /// <summary>
+    /// 先运行 PageTests：它要像刚启动的程序那样的线程池，而前面的扫描测试让线程池长大了（闲置的线程还会留一阵）
+    /// </summary>
+    public class PageTestsFirst : ITestCollectionOrderer
+    {
+        public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
+        {
+            return testCollections.OrderBy(c => c.DisplayName.EndsWith("." + nameof(PageTests)) ? 0 : 1).ThenBy(c => c.UniqueID);
+        }
+    }
+
+    /// <summary>
+    /// 在主窗体里扫描之后马上保存、翻页、删除
+    /// </summary>
+    public class PageTests
+    {
+        [Fact]
+        public void AfterAFeederScanSavePagingAndDeleteWorkOnTheShownPage()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "page-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string pages = "";
+            foreach (string name in new[] { "a.bmp", "b.bmp" })
+            {
+                //整块玻璃 8.5 x 11.7 英寸、20 DPI 的文档
+                using (Bitmap b = new Bitmap(170, 234, PixelFormat.Format24bppRgb)) b.Save(Path.Combine(dir, name), ImageFormat.Bmp);
+                pages += (pages == "" ? "" : ":") + Path.Combine(dir, name);
+            }
+            Environment.SetEnvironmentVariable("TWAIN_PAGES", pages);
+            var main = StartFresh();
+            try
+            {
+                main.formConfig.ImageFolder = Path.Combine(dir, "out") + Path.DirectorySeparatorChar;
+                //送纸器、灰度、75 DPI、A5
+                Combo(main, "dSkinComboBox_smms").SelectedIndex = 1;
+                Combo(main, "dSkinComboBox_scms").SelectedIndex = 1;
+                Combo(main, "dSkinComboBox_fblv").SelectedIndex = 0;
+                Combo(main, "dSkinComboBox_smqy").SelectedIndex = 2;
+                Assert.Null(CatchMessage(() =>
+                {
+                    Click(main, "toolStripButton_scan_Click");
+                    //等到页面显示出来、扫描结束
+                    for (int i = 0; i < 300 && (Field<bool>(main, "msgfilterM") || Field<ToolStripLabel>(main, "toolStripLabel_imageInfo").Text == ""); i++)
+                    {
+                        main.Invalidate();
+                        Application.DoEvents();
+                        Thread.Sleep(100);
+                    }
+                }));
+                List<string> temp = Field<List<string>>(main, "imageList"), output = Field<List<string>>(main, "imageMailList");
+                Assert.Equal(2, temp.Count);
+                Assert.Equal(2, output.Count);
+
+                //两页在 "finish" 之前都处理完时停在第 2 页的下标上，而显示的是第 1 页：先翻到第 1 页
+                Click(main, "toolStripButton_pre_Click");
+                File.Delete(output[0]);
+                Assert.Null(CatchMessage(() => Click(main, "toolStripButton_save_Click")));
+                Assert.True(File.Exists(output[0]));
+
+                Click(main, "toolStripButton_next_Click");
+                Assert.Equal(Language.HintMsg15, CatchMessage(() => Click(main, "toolStripButton_del_Click"), DialogResult.Yes));
+                Assert.False(File.Exists(temp[1]) || File.Exists(output[1]));
+                Assert.True(File.Exists(temp[0]) && File.Exists(output[0]));
+            }
+            finally { main.Dispose(); }
+        }
+    }
+}
