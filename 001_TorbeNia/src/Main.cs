@@ -265,6 +265,7 @@ namespace Melvenor.ScanApp
             }
             else
             {
+                Size formSize = formConfig.FormSize;//设定位置会引发 Main_Move，它改写 _FormSize：先读出保存的大小
                 //设定主窗口loc
                 if (StaticData.FBlv.Width < formConfig.FormPoint.X ||
                    StaticData.FBlv.Height < formConfig.FormPoint.Y)
@@ -282,7 +283,7 @@ namespace Melvenor.ScanApp
                     Location = formConfig.FormPoint;
                 }
                 //设定主窗口size
-                Size = formConfig.FormSize;
+                Size = formSize;
             }
         }
 

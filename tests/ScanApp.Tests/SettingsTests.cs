@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.IO;
 using Xunit;
 using static ScanApp.Tests.TestUtil;
@@ -68,6 +69,8 @@ namespace ScanApp.Tests
             var main = StartFresh();
             Combo(main, "dSkinComboBox_smqy").SelectedIndex = 2;
             Combo(main, "dSkinComboBox_qww").SelectedIndex = 1;
+            main.Location = new Point(40, 30);
+            main.Size = new Size(1340, 760);
             main.SaveConfig(SettingPath);
             main.Dispose();
             main = Start();
@@ -75,6 +78,8 @@ namespace ScanApp.Tests
             {
                 Assert.Equal("A5", Combo(main, "dSkinComboBox_smqy").Text);
                 Assert.Equal("On", Combo(main, "dSkinComboBox_qww").Text);
+                Assert.Equal(new Point(40, 30), main.Location);
+                Assert.Equal(new Size(1340, 760), main.Size);
             }
             finally { main.Dispose(); }
         }
