@@ -36,14 +36,11 @@ namespace ScanApp.Tests
         {
             string dir = Path.Combine(Path.GetTempPath(), "page-test-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
-            string pages = "";
-            foreach (string name in new[] { "a.bmp", "b.bmp" })
-            {
-                //整块玻璃 8.5 x 11.7 英寸、20 DPI 的文档
-                using (Bitmap b = new Bitmap(170, 234, PixelFormat.Format24bppRgb)) b.Save(Path.Combine(dir, name), ImageFormat.Bmp);
-                pages += (pages == "" ? "" : ":") + Path.Combine(dir, name);
-            }
-            Environment.SetEnvironmentVariable("TWAIN_PAGES", pages);
+            string[] pages = { Path.Combine(dir, "a.bmp"), Path.Combine(dir, "b.bmp") };
+            //整块玻璃 8.5 x 11.7 英寸、20 DPI 的文档
+            foreach (string page in pages)
+                using (Bitmap b = new Bitmap(170, 234, PixelFormat.Format24bppRgb)) b.Save(page, ImageFormat.Bmp);
+            Environment.SetEnvironmentVariable("TWAIN_PAGES", string.Join(":", pages));
             var main = StartFresh();
             try
             {
