@@ -65,8 +65,9 @@ namespace ScanApp.Tests
                 Assert.Equal(2, temp.Count);
                 Assert.Equal(2, output.Count);
 
-                //两页在 "finish" 之前都处理完时停在第 2 页的下标上，而显示的是第 1 页：先翻到第 1 页
-                Click(main, "toolStripButton_pre_Click");
+                //显示的是第 1 页：可以往下翻，不能往上翻
+                Assert.True(Field<ToolStripButton>(main, "toolStripButton_next").Enabled);
+                Assert.False(Field<ToolStripButton>(main, "toolStripButton_pre").Enabled);
                 File.Delete(output[0]);
                 Assert.Null(CatchMessage(() => Click(main, "toolStripButton_save_Click")));
                 Assert.True(File.Exists(output[0]));

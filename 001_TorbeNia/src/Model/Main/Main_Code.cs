@@ -177,7 +177,7 @@ namespace Melvenor.ScanApp
                                                     SetProgressBar95(tProgressBar1.Maximum);
                                                     SetSkinPanel6(false);
                                                     SetEndingScan();
-                                                    imageIndex = imageList.Count - 1;
+                                                    imageIndex = 0;
                                                 }
                                                 else
                                                     if (e.EventStr == "imageListClear")
@@ -319,6 +319,7 @@ namespace Melvenor.ScanApp
                 {
                     this.dSkinPanel_Center_right.Controls.Clear();
                     this.dSkinPanel_Center_right.Controls.Add(pic);
+                    SetTrueBtn();
                     pic.Paint += new PaintEventHandler(pictureBox1_Paint);
                     pic.MouseDown += new MouseEventHandler(pictureBox1_MouseDown);
                     pic.MouseLeave += new EventHandler(PictureBox1_MouseLeave);
