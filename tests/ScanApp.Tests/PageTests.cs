@@ -3,29 +3,14 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
-using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Melvenor.ScanApp.Ex.Global;
 using Xunit;
-using Xunit.Abstractions;
 using static ScanApp.Tests.TestUtil;
-
-[assembly: TestCollectionOrderer("ScanApp.Tests.PageTestsFirst", "ScanApp.Tests")]
 
 namespace ScanApp.Tests
 {
-    /// <summary>
-    /// 先运行 PageTests：它要像刚启动的程序那样的线程池，而前面的扫描测试让线程池长大了（闲置的线程还会留一阵）
-    /// </summary>
-    public class PageTestsFirst : ITestCollectionOrderer
-    {
-        public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
-        {
-            return testCollections.OrderBy(c => c.DisplayName.EndsWith("." + nameof(PageTests)) ? 0 : 1).ThenBy(c => c.UniqueID);
-        }
-    }
-
     /// <summary>
     /// 在主窗体里扫描之后马上保存、翻页、删除
     /// </summary>
