@@ -9,7 +9,7 @@ BIN="$PWD/bin/Debug"
 if [ -f stubs/win32/Makefile ]; then make -s -C stubs/win32 OUT="$BIN"; fi
 export MONO_IOMAP=all
 # Mono 的线程池起初只有与核数相同的工作线程：2 核时进度条与传输任务占满，图像处理任务要等约半秒，
-# "finish" 就先于加入页面到来（imageIndex 成了 -1）；多给些线程
+# "finish" 就先于加入页面到来（这时 imageList 还是空的）；多给些线程
 export MONO_THREADS_PER_CPU="${MONO_THREADS_PER_CPU:-4}"
 export TEMP="${TEMP:-/tmp}"
 # 邮件替身（libmapi32.so）把邮件写成 .eml 放到这里

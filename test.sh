@@ -14,7 +14,7 @@ cp "$RUNNER"/* "$TBIN"/
 # 与程序相同的运行环境，数据放在临时目录
 export MONO_IOMAP=all
 # Mono 的线程池起初只有与核数相同的工作线程：2 核时进度条与传输任务占满，图像处理任务要等约半秒，
-# "finish" 就先于加入页面到来（imageIndex 成了 -1）；多给些线程
+# "finish" 就先于加入页面到来（这时 imageList 还是空的）；多给些线程
 export MONO_THREADS_PER_CPU="${MONO_THREADS_PER_CPU:-4}"
 export HOME="$(mktemp -d)"
 export XDG_CONFIG_HOME="$HOME/.config"
