@@ -29,6 +29,7 @@ namespace Melvenor.ScanApp
 
         private bool msgfilter = false;
         private int msgfilterCounter = 0;
+        private Task imageTask = Task.CompletedTask;
 
         [StructLayout(LayoutKind.Sequential)]
         public struct COPYDATASTRUCT
@@ -224,6 +225,7 @@ namespace Melvenor.ScanApp
                     case TwainCommand.TransferReady:
                         LogHelper.Init().WriterLog("TransferReady");
                         Application.DoEvents();//转移前进行
+                        SynchronizationContext uiContext = SynchronizationContext.Current;
                         Task.Factory.StartNew((myHandle) =>
                         {
                             try
@@ -259,7 +261,8 @@ namespace Melvenor.ScanApp
                                 PassDataBetweenForm(this, new PassDataEventArgs("finish"));
 
                                 LogHelper.Init().WriterLog("TransferReady:EndingScan");
-                                EndingScan();
+                                //消息过滤器属于界面线程，要在界面线程上移除
+                                uiContext.Post(s => EndingScan(), null);
 
                                 LogHelper.Init().WriterLog("TransferReady:CloseSrc");
                                 Task.Factory.StartNew(() =>
@@ -267,7 +270,13 @@ namespace Melvenor.ScanApp
                                     tw.CloseSrc();
                                 });
                             }
-                            catch (Exception ex) { LogHelper.Init().WriterLog("TransferReady error" + ex.StackTrace); };
+                            catch (Exception ex)
+                            {
+                                LogHelper.Init().WriterLog("TransferReady error" + ex.StackTrace);
+                                //界面结束扫描（并移除消息过滤器），关闭扫描仪
+                                PassDataBetweenForm(this, new PassDataEventArgs("error"));
+                                tw.CloseSrc();
+                            };
                         }, Handle);
                         break;
                     case TwainCommand.DoImageProcess://! 进行图像处理
@@ -277,9 +286,13 @@ namespace Melvenor.ScanApp
                             COPYDATASTRUCT myCopyDataStruct = (COPYDATASTRUCT)Marshal.PtrToStructure(m.LParam, typeof(COPYDATASTRUCT));
                             byte[] RecData = new byte[myCopyDataStruct.cbData];
                             Marshal.Copy(myCopyDataStruct.lpData, RecData, 0, RecData.Length);
+                            //发送方分配的数据与结构
+                            Marshal.FreeHGlobal(myCopyDataStruct.lpData);
+                            Marshal.FreeHGlobal(m.LParam);
                             object obj = Deserialize(RecData);
 
-                            Task.Factory.StartNew((myState) => 
+                            //一批处理完再处理下一批：处理中的文件名放在共用的 StaticData 里
+                            imageTask = imageTask.ContinueWith((t, myState) => 
                             {
                                 ImageProcess(myState);
                             }, obj);
@@ -385,7 +398,7 @@ namespace Melvenor.ScanApp
                             {
                                 LogHelper.Init().WriterLog(string.Format("resize image bmp {0} {1} {2}", b.Width, b.Height, Sd.Zoom));
                                 Image aaa = ImageHelper.ResizeImageByPercent(b, Sd.Zoom);
-                                aaa.Save(fileName);
+                                aaa.Save(fileName, ImageFormat.Bmp);
                                 aaa.Dispose();
                                 b.Dispose();
                             }
@@ -398,15 +411,24 @@ namespace Melvenor.ScanApp
                     //预览取到小图
                     if (Sd.IsPreview)
                     {
-                        Bitmap bmp1 = new Bitmap(fileName).Clone() as Bitmap;
+                        Bitmap bmp1 = null;
+                        using (Bitmap org = new Bitmap(fileName))
+                        {
+                            bmp1 = org.Clone() as Bitmap;
+                        }
                         float scaleImg = Math.Min((float)StaticData.Size.Width / bmp1.Width, (float)StaticData.Size.Height / bmp1.Height);
+                        //上一次预览的图
+                        if (StaticData._ViewBitmap != null) StaticData._ViewBitmap.Dispose();
                         if (scaleImg >= 1.0f)
                         {
                             StaticData._ViewBitmap = bmp1;
                         }
                         else
                         {
-                            StaticData._ViewBitmap = new Bitmap(ImageHelper.ResizeImageByPercent(bmp1, scaleImg));
+                            Image small = ImageHelper.ResizeImageByPercent(bmp1, scaleImg);
+                            StaticData._ViewBitmap = new Bitmap(small);
+                            small.Dispose();
+                            bmp1.Dispose();
                         }
                     }
 
@@ -494,6 +516,10 @@ namespace Melvenor.ScanApp
                     if (i == 0)
                     {
                         viewImage = image;
+                    }
+                    else
+                    {
+                        image.Dispose();
                     }
                 }
 
@@ -651,13 +677,17 @@ namespace Melvenor.ScanApp
                 }
                 LogHelper.Init().WriteDetailLog("ConvImageCom KiLighten start");
                 tmpImage1 = ImageHelper.KiLighten((tmpImage == null) ? image : tmpImage, Sd.LD);
+                if (tmpImage != null) tmpImage.Dispose();
                 LogHelper.Init().WriteDetailLog("ConvImageCom KiLighten end");
                 LogHelper.Init().WriteDetailLog("ConvImageCom KiContrast start");
                 bmpQWW = ImageHelper.KiContrast(tmpImage1, Sd.DBD);
+                tmpImage1.Dispose();
                 LogHelper.Init().WriteDetailLog("ConvImageCom KiContrast end");
 
                 LogHelper.Init().WriteDetailLog("ConvImageCom KiGamma start");
+                tmpImage1 = bmpQWW;//对比度的结果
                 bmpQWW = ImageHelper.KiGamma(bmpQWW, Sd.GAMMA / 10.0f);
+                tmpImage1.Dispose();
                 LogHelper.Init().WriteDetailLog("ConvImageCom KiGamma end");
                 Bitmap bmpPGD = null;
                 if (isLess100K && (Sd.SD != 0 || Sd.ColorChange != 0))
@@ -667,7 +697,9 @@ namespace Melvenor.ScanApp
                     LogHelper.Init().WriteDetailLog("ConvImageCom GetPGD end");
 
                     LogHelper.Init().WriteDetailLog("ConvImageCom ToYSXZ start");
+                    tmpImage = bmpPGD;//锐度的结果
                     bmpPGD = ImageHelper.ToYSXZ(bmpPGD, Sd.ColorChange / 250f);
+                    tmpImage.Dispose();
                     LogHelper.Init().WriteDetailLog("ConvImageCom ToYSXZ end");
                 }
                 else
@@ -680,6 +712,7 @@ namespace Melvenor.ScanApp
                     if (bmpQWW != null)
                     {
                         image = bmpQWW;
+                        bitmap.Dispose();
                     }
                     else
                     {
@@ -691,6 +724,7 @@ namespace Melvenor.ScanApp
                     if (bmpQWW != null)
                     {
                         image = bmpQWW;
+                        bitmap.Dispose();
                     }
                     else
                     {
