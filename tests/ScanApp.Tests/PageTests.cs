@@ -57,7 +57,15 @@ namespace ScanApp.Tests
                 Assert.Null(CatchMessage(() => Click(main, "toolStripButton_save_Click")));
                 Assert.True(File.Exists(output[0]));
 
-                Click(main, "toolStripButton_next_Click");
+                //翻页释放上一页的图框与图，往下翻、往上翻都一样
+                foreach (string button in new[] { "toolStripButton_next_Click", "toolStripButton_pre_Click", "toolStripButton_next_Click" })
+                {
+                    PictureBox shown = Field<PictureBox>(main, "pictureBox1");
+                    Image image = shown.Image;
+                    Click(main, button);
+                    Assert.True(shown.IsDisposed);
+                    Assert.Throws<ArgumentException>(() => image.Width);
+                }
                 Assert.Equal(Language.HintMsg15, CatchMessage(() => Click(main, "toolStripButton_del_Click"), DialogResult.Yes));
                 Assert.False(File.Exists(temp[1]) || File.Exists(output[1]));
                 Assert.True(File.Exists(temp[0]) && File.Exists(output[0]));

@@ -348,10 +348,13 @@ namespace Melvenor.ScanApp
             {
                 try
                 {
-                    if (imageList.Count > 1)
+                    if (imageList.Count > 0)
                     {
-                        if (imageIndex < imageList.Count - 1)
+                        if (imageIndex < imageList.Count)
                         {
+                            //释放原来的图框与图
+                            pictureBox1.Dispose();
+                            ImageSourceDispose();
                             image_Source = new Bitmap(imageList[imageIndex]);
                             pictureBox1 = new PictureBox();
                             pictureBox1.Image = image_Source;
@@ -543,6 +546,7 @@ namespace Melvenor.ScanApp
                 LogHelper.Init().WriteDetailLog(string.Format("PeakPagedMemorySize64：{0}M", (p.PeakPagedMemorySize64 / 1024 / 1024).ToString()));
                 LogHelper.Init().WriteDetailLog(string.Format("WorkingSet64：{0}M", (p.WorkingSet64 / 1024 / 1024).ToString()));
                 LogHelper.Init().WriteDetailLog(string.Format("VirtualMemorySize64：{0}M", (p.VirtualMemorySize64 / 1024 / 1024).ToString()));
+                p.Dispose();
             }
             catch
             {

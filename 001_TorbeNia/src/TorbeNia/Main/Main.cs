@@ -195,6 +195,7 @@ namespace Melvenor.ScanApp
             }
             catch (Exception ex)
             {
+                MessageBox.Show(Language.HintMsg08, Language.Hint, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 LogHelper.Init().WriterLog(ex.Message);
             }
             LogHelper.Init().WriterLog("Save,end");
@@ -244,6 +245,7 @@ namespace Melvenor.ScanApp
 
                     }
                 }
+                dialog.Dispose();
             }
             catch (System.OutOfMemoryException ex)
             {
@@ -412,6 +414,9 @@ namespace Melvenor.ScanApp
                 if (imageList.Count > 1 && imageIndex < imageList.Count - 1)
                 {
                     imageIndex += 1;
+                    //释放上一页的图框与图（图框不再显示，图也不再用）
+                    pictureBox1.Dispose();
+                    ImageSourceDispose();
                     image_Source = new Bitmap(imageList[imageIndex]);
                     pictureBox1 = new PictureBox();
                     pictureBox1.Image = image_Source;
@@ -460,6 +465,9 @@ namespace Melvenor.ScanApp
                 if (imageList.Count > 1 && imageIndex - 1 < imageList.Count - 1 && imageIndex - 1 >= 0)
                 {
                     imageIndex -= 1;
+                    //释放上一页的图框与图（图框不再显示，图也不再用）
+                    pictureBox1.Dispose();
+                    ImageSourceDispose();
                     image_Source = new Bitmap(imageList[imageIndex]);
                     pictureBox1 = new PictureBox();
                     pictureBox1.Image = image_Source;
