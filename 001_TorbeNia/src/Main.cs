@@ -588,10 +588,12 @@ namespace Melvenor.ScanApp
                     Console.WriteLine("p3:" + p3);
                     Console.WriteLine("------------");
                     e.Graphics.DrawRectangle(pen, r);
+                    pen.Dispose();
 
                     Pen ltPen = new Pen(System.Drawing.Color.Red, 1.5f);
                     ltPen.DashStyle = DashStyle.Dash;
                     e.Graphics.DrawRectangle(ltPen, r);
+                    ltPen.Dispose();
                 }
             }
             catch (Exception e1)

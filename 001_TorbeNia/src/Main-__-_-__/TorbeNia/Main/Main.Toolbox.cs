@@ -326,6 +326,8 @@ namespace Melvenor.ScanApp
                 {
                     System.Drawing.Point e1 = new System.Drawing.Point(e.X, e.Y);
                     e1 = FixPoint(e1);
+                    //没有拖出区域（只是点了一下）：不算选区
+                    HeadImageBool = e1.X != x1 && e1.Y != y1;
                     if ((e1.X - x1) > 0 && (e1.Y - y1) > 0)
                     {
                         IC1 = new Melvenor.ScanApp.Ex.Image.ImageCutHelper(x1, y1, Math.Abs(e1.X - x1), Math.Abs(e1.Y - y1), imageZoom);
@@ -342,10 +344,15 @@ namespace Melvenor.ScanApp
                     {
                         IC1 = new Melvenor.ScanApp.Ex.Image.ImageCutHelper(e1.X, e1.Y, Math.Abs(e1.X - x1), Math.Abs(e1.Y - y1), imageZoom);
                     }
-                    Bitmap newimg = IC1.ImageCut((System.Drawing.Bitmap)image_Source);
-                    pictureBox3.Width = newimg.Width;
-                    pictureBox3.Height = newimg.Height;
-                    pictureBox3.Image = newimg;
+                    if (HeadImageBool)
+                    {
+                        Bitmap newimg = IC1.ImageCut((System.Drawing.Bitmap)image_Source);
+                        pictureBox3.Width = newimg.Width;
+                        pictureBox3.Height = newimg.Height;
+                        //上一次的选区图（剪切后它就是显示的图，那时不释放）
+                        if (pictureBox3.Image != null && pictureBox3.Image != image_Source) pictureBox3.Image.Dispose();
+                        pictureBox3.Image = newimg;
+                    }
                     this.Cursor = Cursors.Default;
                 }
                 else
