@@ -59,7 +59,12 @@ namespace Melvenor.ScanApp
             imgProc = new ImgProc();
             imgProc.Color = isBlack ? ImgProc.ColorMode.BW : _Main.dSkinComboBox_scms.SelectedIndex == 1 ? ImgProc.ColorMode.Gray : ImgProc.ColorMode.RGB;
             imgProc.Reticulate = _Main.dSkinComboBox_qww.SelectedIndex == 1;
-            imgProc.Output = b => BeginInvoke(new Action(() => pictureBox1.Image = b));
+            imgProc.Output = b => BeginInvoke(new Action(() =>
+            {
+                //上一次的预览图
+                if (pictureBox1.Image != null) pictureBox1.Image.Dispose();
+                pictureBox1.Image = b;
+            }));
             imgProc.Start();
             UpdatePreview();
         }

@@ -88,6 +88,7 @@ namespace Melvenor.ScanApp
             get { lock (this) { return _gamma; } }
             set
             {
+                lock (this)
                 {
                     if (_gamma != value)
                     {
@@ -168,8 +169,16 @@ namespace Melvenor.ScanApp
         }
 
 
+        //换成下一步处理的图，释放上一步的
+        private static Bitmap Next(Bitmap last, Bitmap b)
+        {
+            last.Dispose();
+            return b;
+        }
+
         private void ThreadProc()
         {
+            Bitmap b = null;
             while (true)
             {
                 _event.WaitOne();
@@ -179,13 +188,15 @@ namespace Melvenor.ScanApp
                 }
 
                 _bModified = false;
-                Bitmap b = StaticData._ViewBitmap.Clone() as Bitmap;
+                //上一遍中途放弃的图
+                if (b != null) b.Dispose();
+                b = StaticData._ViewBitmap.Clone() as Bitmap;
 
                 if (Color != ColorMode.BW)
                 {
                     if (Reticulate && Color == ColorMode.RGB)
                     {
-                        b = Ex.Image.ImageHelper.GetQWW(b, StaticData.TempDataFolder);
+                        b = Next(b, Ex.Image.ImageHelper.GetQWW(b, StaticData.TempDataFolder));
                         if (!_bRun)
                         {
                             break;
@@ -195,7 +206,7 @@ namespace Melvenor.ScanApp
                             continue;
                         }
                     }
-                    b = Ex.Image.ImageHelper.KiLighten(b, Brightness);
+                    b = Next(b, Ex.Image.ImageHelper.KiLighten(b, Brightness));
                     if (!_bRun)
                     {
                         break;
@@ -204,7 +215,7 @@ namespace Melvenor.ScanApp
                     {
                         continue;
                     }
-                    b = Ex.Image.ImageHelper.KiContrast(b, Contrast);
+                    b = Next(b, Ex.Image.ImageHelper.KiContrast(b, Contrast));
                     if (!_bRun)
                     {
                         break;
@@ -213,7 +224,7 @@ namespace Melvenor.ScanApp
                     {
                         continue;
                     }
-                    b = Ex.Image.ImageHelper.KiGamma(b, Gamma);
+                    b = Next(b, Ex.Image.ImageHelper.KiGamma(b, Gamma));
                     if (!_bRun)
                     {
                         break;
@@ -222,7 +233,7 @@ namespace Melvenor.ScanApp
                     {
                         continue;
                     }
-                    b = Ex.Image.ImageHelper.GetPGD(b, Tone, StaticData.TempDataFolder);
+                    b = Next(b, Ex.Image.ImageHelper.GetPGD(b, Tone, StaticData.TempDataFolder));
                     if (!_bRun)
                     {
                         break;
@@ -231,7 +242,7 @@ namespace Melvenor.ScanApp
                     {
                         continue;
                     }
-                    b = Ex.Image.ImageHelper.ToYSXZ(b, Correction);
+                    b = Next(b, Ex.Image.ImageHelper.ToYSXZ(b, Correction));
                     if (!_bRun)
                     {
                         break;
@@ -245,10 +256,11 @@ namespace Melvenor.ScanApp
                 switch (Color)
                 {
                     case ColorMode.Gray:
-                        b = Ex.Image.ImageHelper.RGB2Gray(b);
+                        b = Next(b, Ex.Image.ImageHelper.RGB2Gray(b));
                         break;
                     case ColorMode.BW:
-                        b = Ex.Image.ImageHelper.GTo2Bit(Ex.Image.ImageHelper.RGB2Gray(b), Threshold);
+                        b = Next(b, Ex.Image.ImageHelper.RGB2Gray(b));
+                        b = Next(b, Ex.Image.ImageHelper.GTo2Bit(b, Threshold));
                         break;
                 }
 
@@ -260,8 +272,10 @@ namespace Melvenor.ScanApp
                 if (!IsModified)
                 {
                     Output(b);
+                    b = null;
                 }
             }
+            if (b != null) b.Dispose();
         }
 
 
