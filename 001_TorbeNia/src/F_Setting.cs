@@ -34,11 +34,13 @@ namespace Melvenor.ScanApp
 
         private void button_browse_Click(object sender, EventArgs e)
         {
-            FolderBrowserDialog dialog = new FolderBrowserDialog();
-            dialog.SelectedPath = this.textBox_folder.Text;
-            if (dialog.ShowDialog() == DialogResult.OK)
+            using (FolderBrowserDialog dialog = new FolderBrowserDialog())
             {
-                this.textBox_folder.Text = dialog.SelectedPath;
+                dialog.SelectedPath = this.textBox_folder.Text;
+                if (dialog.ShowDialog() == DialogResult.OK)
+                {
+                    this.textBox_folder.Text = dialog.SelectedPath;
+                }
             }
         }
 

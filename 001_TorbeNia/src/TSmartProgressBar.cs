@@ -28,7 +28,7 @@ namespace Melvenor.ScanApp
         public int Maximum
         {
             get { return maximum; }
-            set { maximum = Math.Max(1, value); Invalidate(); }
+            set { maximum = Math.Max(1, value); this.value = Math.Min(this.value, maximum); Invalidate(); }
         }
 
         //已扫描页数

@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.Threading;
 
 namespace Melvenor.ScanApp.Ex
 {
@@ -10,7 +11,16 @@ namespace Melvenor.ScanApp.Ex
         //CPU 占用率(%)
         public float CpuLoad
         {
-            get { return Read("Processor", "% Processor Time", "_Total"); }
+            get
+            {
+                using (PerformanceCounter pc = new PerformanceCounter("Processor", "% Processor Time", "_Total", true))
+                {
+                    //比率计数器的第一次取样总是 0：隔一会儿再取一次
+                    pc.NextValue();
+                    Thread.Sleep(500);
+                    return pc.NextValue();
+                }
+            }
         }
 
         //物理内存(字节)

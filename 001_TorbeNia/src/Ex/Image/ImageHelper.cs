@@ -205,6 +205,7 @@ namespace Melvenor.ScanApp.Ex.Image
         /// </summary>
         public static void SaveBitmap(Bitmap bitmap, string file, ImageFormat format, int colorMode)
         {
+            Bitmap source = bitmap;
             if (colorMode == 1 && bitmap.PixelFormat != PixelFormat.Format8bppIndexed)
             {
                 bitmap = RGB2Gray(bitmap);
@@ -212,14 +213,19 @@ namespace Melvenor.ScanApp.Ex.Image
             if (format.Equals(ImageFormat.Jpeg))
             {
                 SaveJpeg(bitmap, file, format, (int)Math.Round(bitmap.HorizontalResolution));
+                if (bitmap != source) bitmap.Dispose();
                 return;
             }
             //libgdiplus 不能把索引色图存为 TIFF
             if (format.Equals(ImageFormat.Tiff) && (bitmap.PixelFormat & PixelFormat.Indexed) != 0)
             {
+                Bitmap indexed = bitmap;
                 bitmap = Map(bitmap, v => v);
+                if (indexed != source) indexed.Dispose();
             }
             bitmap.Save(file, format);
+            //转换出来的临时图
+            if (bitmap != source) bitmap.Dispose();
         }
 
         /// <summary>
@@ -261,6 +267,7 @@ namespace Melvenor.ScanApp.Ex.Image
                         {
                             b.Save(ms, ImageFormat.Png);
                         }
+                        ms.Position = 0;
                         image = XImage.FromStream(ms);
                     }
                     else
@@ -274,6 +281,8 @@ namespace Melvenor.ScanApp.Ex.Image
                     {
                         g.DrawImage(image, 0, 0, image.PointWidth, image.PointHeight);
                     }
+                    //画上页面时图像已写入 PDF
+                    image.Dispose();
                 }
                 doc.Save(pdfFile);
             }

@@ -26,11 +26,11 @@ namespace Melvenor.ScanApp.Ex.SM
         private const short DAT_CAPABILITY = 1, DAT_EVENT = 2, DAT_IDENTITY = 3, DAT_PARENT = 4, DAT_PENDINGXFERS = 5,
             DAT_STATUS = 8, DAT_USERINTERFACE = 9, DAT_IMAGEINFO = 0x0101, DAT_IMAGENATIVEXFER = 0x0104;
         private const short MSG_GET = 1, MSG_SET = 6, MSG_OPENDSM = 0x0301, MSG_OPENDS = 0x0401, MSG_CLOSEDS = 0x0402,
-            MSG_DISABLEDS = 0x0501, MSG_ENABLEDS = 0x0502, MSG_PROCESSEVENT = 0x0601, MSG_ENDXFER = 0x0701;
+            MSG_DISABLEDS = 0x0501, MSG_ENABLEDS = 0x0502, MSG_PROCESSEVENT = 0x0601, MSG_ENDXFER = 0x0701, MSG_RESET = 0x0702;
         private const short TWRC_SUCCESS = 0, TWRC_NOTDSEVENT = 5, TWRC_XFERDONE = 6;
         private const short TWTY_INT16 = 1, TWTY_UINT16 = 4, TWTY_BOOL = 6, TWTY_FIX32 = 7, TWON_ONEVALUE = 5;
         private const short CAP_XFERCOUNT = 0x0001, CAP_FEEDERENABLED = 0x1002, ICAP_PIXELTYPE = 0x0101,
-            ICAP_XRESOLUTION = 0x1118, ICAP_YRESOLUTION = 0x1119, ICAP_SUPPORTEDSIZES = 0x1122;
+            ICAP_XRESOLUTION = 0x1118, ICAP_YRESOLUTION = 0x1119, ICAP_SUPPORTEDSIZES = 0x1122, ICAP_BRIGHTNESS = 0x1101;
 
         //条件码（TWCC_*）的说明
         private static readonly string[] conditionTexts = {
@@ -70,7 +70,7 @@ namespace Melvenor.ScanApp.Ex.SM
         private class TwEvent { public IntPtr EventPtr; public short Message; }
 
         [StructLayout(LayoutKind.Sequential)]
-        private struct WinMsg { public IntPtr hwnd; public int message; public IntPtr wParam, lParam; }
+        private struct WinMsg { public IntPtr hwnd; public int message; public IntPtr wParam, lParam; public int time, x, y; }
 
         [StructLayout(LayoutKind.Sequential, Pack = 2)]
         private class TwStatus { public short ConditionCode, Reserved; }
@@ -133,6 +133,8 @@ namespace Melvenor.ScanApp.Ex.SM
             SetCap(ICAP_XRESOLUTION, TWTY_FIX32, resolution);
             SetCap(ICAP_YRESOLUTION, TWTY_FIX32, resolution);
             SetCap(ICAP_SUPPORTEDSIZES, TWTY_UINT16, size);
+            //FIX32：整数部分在低 16 位，小数部分为 0
+            SetCap(ICAP_BRIGHTNESS, TWTY_FIX32, brightness & 0xFFFF);
             SetCap(CAP_XFERCOUNT, TWTY_INT16, count);
             SetCap(CAP_FEEDERENABLED, TWTY_BOOL, count == -1 ? 1 : 0);
             TwUserInterface ui = new TwUserInterface { ShowUI = 0, ModalUI = 1, ParentHand = hwnd };
@@ -167,11 +169,20 @@ namespace Melvenor.ScanApp.Ex.SM
             {
                 TwImageInfo iinf = new TwImageInfo();
                 if (Entry(srcds, DG_IMAGE, DAT_IMAGEINFO, MSG_GET, iinf) != TWRC_SUCCESS)
+                {
+                    //放弃等待中的图像，回到已启用状态，扫描仪才能停用、关闭
+                    Entry(srcds, DG_CONTROL, DAT_PENDINGXFERS, MSG_RESET, pxfr);
                     break;
+                }
                 LogHelper.Init().WriterLog(string.Format("TransferPictures {0} x {1}, {2} bit", iinf.ImageWidth, iinf.ImageLength, iinf.BitsPerPixel));
                 TwHandle hbitmap = new TwHandle();
                 if (Entry(srcds, DG_IMAGE, DAT_IMAGENATIVEXFER, MSG_GET, hbitmap) != TWRC_XFERDONE)
+                {
+                    //失败或取消：结束这一张并放弃其余的
+                    Entry(srcds, DG_CONTROL, DAT_PENDINGXFERS, MSG_ENDXFER, pxfr);
+                    Entry(srcds, DG_CONTROL, DAT_PENDINGXFERS, MSG_RESET, pxfr);
                     break;
+                }
                 Entry(srcds, DG_CONTROL, DAT_PENDINGXFERS, MSG_ENDXFER, pxfr);
                 pics.Add(hbitmap.Handle);
             } while (pxfr.Count != 0);
