@@ -30,6 +30,8 @@ namespace Melvenor.ScanApp
         private bool msgfilter = false;
         private int msgfilterCounter = 0;
         private Task imageTask = Task.CompletedTask;
+        //界面线程（创建本对象的线程）：消息过滤器要在这里移除
+        private readonly SynchronizationContext uiContext = SynchronizationContext.Current;
 
         [StructLayout(LayoutKind.Sequential)]
         public struct COPYDATASTRUCT
@@ -225,7 +227,6 @@ namespace Melvenor.ScanApp
                     case TwainCommand.TransferReady:
                         LogHelper.Init().WriterLog("TransferReady");
                         Application.DoEvents();//转移前进行
-                        SynchronizationContext uiContext = SynchronizationContext.Current;
                         Task.Factory.StartNew((myHandle) =>
                         {
                             try
@@ -261,7 +262,6 @@ namespace Melvenor.ScanApp
                                 PassDataBetweenForm(this, new PassDataEventArgs("finish"));
 
                                 LogHelper.Init().WriterLog("TransferReady:EndingScan");
-                                //消息过滤器属于界面线程，要在界面线程上移除
                                 uiContext.Post(s => EndingScan(), null);
 
                                 LogHelper.Init().WriterLog("TransferReady:CloseSrc");
