@@ -5,16 +5,13 @@ using System.Windows.Forms;
 using System.Threading;
 using System.IO;
 using System.Runtime.InteropServices;
-using System.Collections.Generic;
 
 
 using System.Drawing.Imaging;
 using Melvenor.ScanApp.Model;
 using Melvenor.ScanApp.Data;
 using Melvenor.ScanApp.Ex;
-using System.Windows.Forms;
 using DSkin.Forms;
-using System.Threading;
 using Melvenor.ScanApp.Ex.Image;
 using System.Drawing.Printing;
 using Melvenor.ScanApp.Ex.Global;
