@@ -29,19 +29,19 @@ namespace Melvenor.ScanApp
                 this.pictureBox1.SizeMode = PictureBoxSizeMode.StretchImage;
                 if (this.IsSP)
                 {
-                    if (this.dSkinPanel_Center_right.Size.Height > (this.dSkinPanel_Center_right.Size.Width / (((double)this.image_Source.Width) / ((double)this.image_Source.Height))))
+                    if (this.dSkinPanel_Center_right.Size.Height > (this.dSkinPanel_Center_right.Size.Width / ((double)this.image_Source.Width / this.image_Source.Height)))
                     {
-                        this.imageZoom = (this.dSkinPanel_Center_right.Size.Width - 20) / ((double)this.image_Source.Width);
+                        this.imageZoom = (this.dSkinPanel_Center_right.Size.Width - 20) / (double)this.image_Source.Width;
                     }
                     else
                     {
-                        this.imageZoom = ((double)this.dSkinPanel_Center_right.Size.Height) / ((double)this.image_Source.Height);
+                        this.imageZoom = (double)this.dSkinPanel_Center_right.Size.Height / this.image_Source.Height;
                     }
                 }
-                this.pictureBox1.Height = Convert.ToInt32((double)(this.image_Source.Height * this.imageZoom));
-                this.pictureBox1.Width = Convert.ToInt32((double)(this.image_Source.Width * this.imageZoom));
-                int num2 = this.dSkinPanel_Center_right.Width - this.pictureBox1.Width;
-                this.pictureBox1.Margin = new Padding(num2 / 2, 0, 0, 0);
+                this.pictureBox1.Height = Convert.ToInt32(this.image_Source.Height * this.imageZoom);
+                this.pictureBox1.Width = Convert.ToInt32(this.image_Source.Width * this.imageZoom);
+                int iPadding = this.dSkinPanel_Center_right.Width - this.pictureBox1.Width;
+                this.pictureBox1.Margin = new Padding(iPadding / 2, 0, 0, 0);
                 this.ClearRange();
                 this.isChange = true;
             }
@@ -79,31 +79,31 @@ namespace Melvenor.ScanApp
                     {
                         this.isOutputFolder = false;
                     }
-                    short num = 0;
-                    short num2 = 0;
-                    short num3 = 0;
-                    int num4 = 0;
+                    short color = 0;
+                    short resolution = 0;
+                    short pageRange = 0;
+                    int displayRes = 0;
                     if (this.dSkinComboBox_smqy.SelectedIndex == 5)
                     {
-                        float num5 = 0f;
-                        float num6 = 0f;
-                        if (!(float.TryParse(this.dSkinTextBox_x.Text, out num5) && float.TryParse(this.dSkinTextBox_y.Text, out num6)))
+                        float cx = 0f;
+                        float cy = 0f;
+                        if (!(float.TryParse(this.dSkinTextBox_x.Text, out cx) && float.TryParse(this.dSkinTextBox_y.Text, out cy)))
                         {
                             MessageBox.Show(Language.HintMsg18, Language.Hint, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                             return;
                         }
-                        if ((num5 < 1f) || (num5 > 8.5f))
+                        if ((cx < 1f) || (cx > 8.5f))
                         {
                             MessageBox.Show(Language.HintMsg19, Language.Hint, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                             return;
                         }
-                        if ((num6 < 1f) || (num6 > 11.7f))
+                        if ((cy < 1f) || (cy > 11.7f))
                         {
                             MessageBox.Show(Language.HintMsg19, Language.Hint, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                             return;
                         }
-                        this.baseConfig.CX = num5;
-                        this.baseConfig.CY = num6;
+                        this.baseConfig.CX = cx;
+                        this.baseConfig.CY = cy;
                     }
                     this.IsSP = true;
                     this.SetFalseBtn();
@@ -122,19 +122,19 @@ namespace Melvenor.ScanApp
                     switch (this.dSkinComboBox_scms.SelectedIndex)
                     {
                         case 0:
-                            num = SC.SC_Color;
+                            color = SC.SC_Color;
                             break;
 
                         case 1:
-                            num = SC.SC_Gay;
+                            color = SC.SC_Gay;
                             break;
 
                         case 2:
-                            num = SC.SC_Black;
+                            color = SC.SC_Black;
                             break;
 
                         default:
-                            num = SC.SC_Color;
+                            color = SC.SC_Color;
                             break;
                     }
                     this.isChanegDPI = false;
@@ -143,99 +143,99 @@ namespace Melvenor.ScanApp
                         case 0:
                             this.isChanegDPI = true;
                             this.zoom_Data = -2;
-                            num2 = FBLV.FBLV_150;
+                            resolution = FBLV.FBLV_150;
                             break;
 
                         case 1:
                             this.isChanegDPI = true;
                             this.zoom_Data = -3;
-                            num2 = FBLV.FBLV_300;
+                            resolution = FBLV.FBLV_300;
                             break;
 
                         case 2:
-                            num2 = FBLV.FBLV_150;
+                            resolution = FBLV.FBLV_150;
                             break;
 
                         case 3:
-                            num2 = FBLV.FBLV_300;
+                            resolution = FBLV.FBLV_300;
                             break;
 
                         case 4:
-                            num2 = FBLV.FBLV_600;
+                            resolution = FBLV.FBLV_600;
                             break;
 
                         case 5:
                             this.isChanegDPI = true;
                             this.zoom_Data = 2;
-                            num2 = FBLV.FBLV_600;
+                            resolution = FBLV.FBLV_600;
                             break;
 
                         default:
-                            num2 = FBLV.FBLV_300;
+                            resolution = FBLV.FBLV_300;
                             break;
                     }
                     this.isUserSetRange = false;
                     switch (this.dSkinComboBox_smqy.SelectedIndex)
                     {
                         case 0:
-                            num3 = PageRange.PageRange_NONE;
+                            pageRange = PageRange.PageRange_NONE;
                             break;
 
                         case 1:
-                            num3 = PageRange.PageRange_A4;
+                            pageRange = PageRange.PageRange_A4;
                             break;
 
                         case 2:
-                            num3 = PageRange.PageRange_A5;
+                            pageRange = PageRange.PageRange_A5;
                             break;
 
                         case 3:
-                            num3 = PageRange.PageRange_B5;
+                            pageRange = PageRange.PageRange_B5;
                             break;
 
                         case 4:
-                            num3 = PageRange.PageRange_USLETTER;
+                            pageRange = PageRange.PageRange_USLETTER;
                             break;
 
                         case 5:
                             this.isUserSetRange = true;
-                            num3 = PageRange.PageRange_NONE;
-                            this.szPix.Width = (int)(this.baseConfig.CX * num2 + 0.5f);
-                            this.szPix.Height = (int)(this.baseConfig.CY * num2 + 0.5f);
+                            pageRange = PageRange.PageRange_NONE;
+                            this.szPix.Width = (int)(this.baseConfig.CX * resolution + 0.5f);
+                            this.szPix.Height = (int)(this.baseConfig.CY * resolution + 0.5f);
                             break;
 
                         default:
-                            num3 = 0;
+                            pageRange = 0;
                             break;
                     }
                     switch (this.dSkinComboBox_fblv.SelectedIndex)
                     {
                         case 0:
-                            num4 = FBLV.FBLV_75;
+                            displayRes = FBLV.FBLV_75;
                             break;
 
                         case 1:
-                            num4 = FBLV.FBLV_100;
+                            displayRes = FBLV.FBLV_100;
                             break;
 
                         case 2:
-                            num4 = FBLV.FBLV_150;
+                            displayRes = FBLV.FBLV_150;
                             break;
 
                         case 3:
-                            num4 = FBLV.FBLV_300;
+                            displayRes = FBLV.FBLV_300;
                             break;
 
                         case 4:
-                            num4 = FBLV.FBLV_600;
+                            displayRes = FBLV.FBLV_600;
                             break;
 
                         case 5:
-                            num4 = FBLV.FBLV_1200;
+                            displayRes = FBLV.FBLV_1200;
                             break;
 
                         default:
-                            num4 = FBLV.FBLV_300;
+                            displayRes = FBLV.FBLV_300;
                             break;
                     }
                     short specScanMode = 0;
@@ -251,9 +251,9 @@ namespace Melvenor.ScanApp
                     }
                     this.nScanPage = 0;
                     this.bkWorker.RunWorkerAsync();
-                    LogHelper.Init().WriterLog(string.Format("startpreview color:{0}, dpi:{1},size:{2}({3},{4}), rotate:{5}, format:{6}, dosharp:{7}", new object[] { num, num4, num3, this.szPix.Width, this.szPix.Height, this.dSkinComboBox_xz.SelectedIndex, this.dSkinComboBox_gs.SelectedIndex, this.dSkinComboBox_qww.SelectedIndex }));
+                    LogHelper.Init().WriterLog(string.Format("startpreview color:{0}, dpi:{1},size:{2}({3},{4}), rotate:{5}, format:{6}, dosharp:{7}", new object[] { color, displayRes, pageRange, this.szPix.Width, this.szPix.Height, this.dSkinComboBox_xz.SelectedIndex, this.dSkinComboBox_gs.SelectedIndex, this.dSkinComboBox_qww.SelectedIndex }));
                     LogHelper.Init().WriterLog(string.Format("adv GAMMA:{0}, FZ:{1},DBD:{2}, LD:{3}, ColorChange:{4}, SD:{5}", new object[] { this.advConfig.GAMMA, this.advConfig.FZ, this.advConfig.DBD, this.advConfig.LD, this.advConfig.ColorChange, this.advConfig.SD }));
-                    ScanData myState = new ScanData((num == SC.SC_Black) ? ((short)SC.SC_Gay) : num, num2, num3, 0, specScanMode, this.isUserSetRange, this.szPix, this.isChanegDPI, this.zoom_Data, this.dSkinComboBox_xz.SelectedIndex, num4, this.dSkinComboBox_gs.SelectedIndex, this.dSkinComboBox_scms.SelectedIndex, !this.isSM, this.dSkinComboBox_qww.SelectedIndex == 1, false, false);
+                    ScanData myState = new ScanData((color == SC.SC_Black) ? SC.SC_Gay : color, resolution, pageRange, 0, specScanMode, this.isUserSetRange, this.szPix, this.isChanegDPI, this.zoom_Data, this.dSkinComboBox_xz.SelectedIndex, displayRes, this.dSkinComboBox_gs.SelectedIndex, this.dSkinComboBox_scms.SelectedIndex, !this.isSM, this.dSkinComboBox_qww.SelectedIndex == 1, false, false);
                     myState.SetConfig(this.advConfig.GAMMA, this.advConfig.FZ, this.advConfig.DBD, this.advConfig.LD, this.advConfig.ColorChange, this.advConfig.SD);
                     if (this.dSkinComboBox_scms.SelectedIndex != 0)
                     {
@@ -290,9 +290,9 @@ namespace Melvenor.ScanApp
             Random random = new Random();
             if (this.tProgressBar1.Value == this.tProgressBar1.Maximum)
             {
-                return (int)this.tProgressBar1.Maximum;
+                return this.tProgressBar1.Maximum;
             }
-            return random.Next(this.tProgressBar1.Value, (this.tProgressBar1.Value + 5) > 0x63 ? ((int)0x63) : (this.tProgressBar1.Value + 4));
+            return random.Next(this.tProgressBar1.Value, (this.tProgressBar1.Value + 5) > 99 ? 99 : (this.tProgressBar1.Value + 4));
         }
 
         private int GetProgressRandomValue(int val)
@@ -300,7 +300,7 @@ namespace Melvenor.ScanApp
             Random random = new Random();
             if ((this.tProgressBar1.Value == this.tProgressBar1.Maximum) || (val >= this.tProgressBar1.Maximum))
             {
-                return (int)this.tProgressBar1.Maximum;
+                return this.tProgressBar1.Maximum;
             }
             if (this.tProgressBar1.Value >= val)
             {
@@ -343,7 +343,7 @@ namespace Melvenor.ScanApp
 
         private int ProcessProgress(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
-            int num;
+            int startTick;
             while (true)
             {
                 if (this.bkWorker.CancellationPending)
@@ -371,8 +371,8 @@ namespace Melvenor.ScanApp
                     LogHelper.Init().WriterLog("ProcessProgress: Maximum");
                     this.bkWorker.ReportProgress(this.tProgressBar1.Maximum);
                 }
-                num = Environment.TickCount;
-                while ((Environment.TickCount - num) < this.GetWaitTime())
+                startTick = Environment.TickCount;
+                while ((Environment.TickCount - startTick) < this.GetWaitTime())
                 {
                     Application.DoEvents();
                     System.Threading.Thread.Sleep(100);
@@ -438,31 +438,31 @@ namespace Melvenor.ScanApp
                     {
                         this.isOutputFolder = false;
                     }
-                    short num = 0;
-                    short num2 = 0;
-                    short num3 = 0;
-                    int num4 = 0;
+                    short color = 0;
+                    short resolution = 0;
+                    short pageRange = 0;
+                    int displayRes = 0;
                     if (this.dSkinComboBox_smqy.SelectedIndex == 5)
                     {
-                        float num5 = 0f;
-                        float num6 = 0f;
-                        if (!(float.TryParse(this.dSkinTextBox_x.Text, out num5) && float.TryParse(this.dSkinTextBox_y.Text, out num6)))
+                        float cx = 0f;
+                        float cy = 0f;
+                        if (!(float.TryParse(this.dSkinTextBox_x.Text, out cx) && float.TryParse(this.dSkinTextBox_y.Text, out cy)))
                         {
                             MessageBox.Show(Language.HintMsg18, Language.Hint, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                             return;
                         }
-                        if ((num5 < 1f) || (num5 > 8.5f))
+                        if ((cx < 1f) || (cx > 8.5f))
                         {
                             MessageBox.Show(Language.HintMsg19, Language.Hint, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                             return;
                         }
-                        if ((num6 < 1f) || (num6 > 11.7f))
+                        if ((cy < 1f) || (cy > 11.7f))
                         {
                             MessageBox.Show(Language.HintMsg19, Language.Hint, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                             return;
                         }
-                        this.baseConfig.CX = num5;
-                        this.baseConfig.CY = num6;
+                        this.baseConfig.CX = cx;
+                        this.baseConfig.CY = cy;
                     }
                     if (string.IsNullOrEmpty(this.formConfig.ImageFolder))
                     {
@@ -496,22 +496,22 @@ namespace Melvenor.ScanApp
                             switch (this.dSkinComboBox_scms.SelectedIndex)
                             {
                                 case 0:
-                                    num = SC.SC_Color;
+                                    color = SC.SC_Color;
                                     this.picMode = 0;
                                     break;
 
                                 case 1:
-                                    num = SC.SC_Gay;
+                                    color = SC.SC_Gay;
                                     this.picMode = 1;
                                     break;
 
                                 case 2:
-                                    num = SC.SC_Black;
+                                    color = SC.SC_Black;
                                     this.picMode = 2;
                                     break;
 
                                 default:
-                                    num = SC.SC_Color;
+                                    color = SC.SC_Color;
                                     this.picMode = 0;
                                     break;
                             }
@@ -521,41 +521,41 @@ namespace Melvenor.ScanApp
                                 case 0:
                                     this.isChanegDPI = true;
                                     this.zoom_Data = -2;
-                                    num2 = FBLV.FBLV_150;
+                                    resolution = FBLV.FBLV_150;
                                     this.picDpi = FBLV.FBLV_75;
                                     break;
 
                                 case 1:
                                     this.isChanegDPI = true;
                                     this.zoom_Data = -3;
-                                    num2 = FBLV.FBLV_300;
+                                    resolution = FBLV.FBLV_300;
                                     this.picDpi = FBLV.FBLV_100;
                                     break;
 
                                 case 2:
-                                    num2 = FBLV.FBLV_150;
+                                    resolution = FBLV.FBLV_150;
                                     this.picDpi = FBLV.FBLV_150;
                                     break;
 
                                 case 3:
-                                    num2 = FBLV.FBLV_300;
+                                    resolution = FBLV.FBLV_300;
                                     this.picDpi = FBLV.FBLV_300;
                                     break;
 
                                 case 4:
-                                    num2 = FBLV.FBLV_600;
+                                    resolution = FBLV.FBLV_600;
                                     this.picDpi = FBLV.FBLV_600;
                                     break;
 
                                 case 5:
                                     this.isChanegDPI = true;
                                     this.zoom_Data = 2;
-                                    num2 = FBLV.FBLV_600;
+                                    resolution = FBLV.FBLV_600;
                                     this.picDpi = FBLV.FBLV_1200;
                                     break;
 
                                 default:
-                                    num2 = FBLV.FBLV_300;
+                                    resolution = FBLV.FBLV_300;
                                     this.picDpi = FBLV.FBLV_300;
                                     break;
                             }
@@ -563,82 +563,82 @@ namespace Melvenor.ScanApp
                             switch (this.dSkinComboBox_smqy.SelectedIndex)
                             {
                                 case 0:
-                                    num3 = PageRange.PageRange_NONE;
+                                    pageRange = PageRange.PageRange_NONE;
                                     break;
 
                                 case 1:
-                                    num3 = PageRange.PageRange_A4;
+                                    pageRange = PageRange.PageRange_A4;
                                     break;
 
                                 case 2:
-                                    num3 = PageRange.PageRange_A5;
+                                    pageRange = PageRange.PageRange_A5;
                                     break;
 
                                 case 3:
-                                    num3 = PageRange.PageRange_B5;
+                                    pageRange = PageRange.PageRange_B5;
                                     break;
 
                                 case 4:
-                                    num3 = PageRange.PageRange_USLETTER;
+                                    pageRange = PageRange.PageRange_USLETTER;
                                     break;
 
                                 case 5:
                                     this.isUserSetRange = true;
-                                    num3 = PageRange.PageRange_NONE;
-                                    this.szPix.Width = (int)(this.baseConfig.CX * num2 + 0.5f);
-                                    this.szPix.Height = (int)(this.baseConfig.CY * num2 + 0.5f);
+                                    pageRange = PageRange.PageRange_NONE;
+                                    this.szPix.Width = (int)(this.baseConfig.CX * resolution + 0.5f);
+                                    this.szPix.Height = (int)(this.baseConfig.CY * resolution + 0.5f);
                                     break;
 
                                 default:
-                                    num3 = 0;
+                                    pageRange = 0;
                                     break;
                             }
                             switch (this.dSkinComboBox_fblv.SelectedIndex)
                             {
                                 case 0:
-                                    num4 = FBLV.FBLV_75;
+                                    displayRes = FBLV.FBLV_75;
                                     break;
 
                                 case 1:
-                                    num4 = FBLV.FBLV_100;
+                                    displayRes = FBLV.FBLV_100;
                                     break;
 
                                 case 2:
-                                    num4 = FBLV.FBLV_150;
+                                    displayRes = FBLV.FBLV_150;
                                     break;
 
                                 case 3:
-                                    num4 = FBLV.FBLV_300;
+                                    displayRes = FBLV.FBLV_300;
                                     break;
 
                                 case 4:
-                                    num4 = FBLV.FBLV_600;
+                                    displayRes = FBLV.FBLV_600;
                                     break;
 
                                 case 5:
-                                    num4 = FBLV.FBLV_1200;
+                                    displayRes = FBLV.FBLV_1200;
                                     break;
 
                                 default:
-                                    num4 = FBLV.FBLV_300;
+                                    displayRes = FBLV.FBLV_300;
                                     break;
                             }
-                            short num5 = 0;
+                            short specScanMode = 0;
                             if (this.dSkinComboBox_smms.SelectedIndex == 0)
                             {
-                                num5 = 1;
+                                specScanMode = 1;
                                 this.isADFScan = false;
                             }
                             else
                             {
-                                num5 = -1;
+                                specScanMode = -1;
                                 this.isADFScan = true;
                             }
                             this.nScanPage = 0;
                             this.bkWorker.RunWorkerAsync();
-                            LogHelper.Init().WriterLog(string.Format("startscan color:{0}, dpi:{1},size:{2}({3},{4}), rotate:{5}, format:{6}, dosharp:{7}", new object[] { num, num4, num3, this.szPix.Width, this.szPix.Height, this.dSkinComboBox_xz.SelectedIndex, this.dSkinComboBox_gs.SelectedIndex, this.dSkinComboBox_qww.SelectedIndex }));
+                            LogHelper.Init().WriterLog(string.Format("startscan color:{0}, dpi:{1},size:{2}({3},{4}), rotate:{5}, format:{6}, dosharp:{7}", new object[] { color, displayRes, pageRange, this.szPix.Width, this.szPix.Height, this.dSkinComboBox_xz.SelectedIndex, this.dSkinComboBox_gs.SelectedIndex, this.dSkinComboBox_qww.SelectedIndex }));
                             LogHelper.Init().WriterLog(string.Format("adv GAMMA:{0}, FZ:{1}, DBD:{2}, LD:{3}, ColorChange:{4}, SD:{5}", new object[] { this.advConfig.GAMMA, this.advConfig.FZ, this.advConfig.DBD, this.advConfig.LD, this.advConfig.ColorChange, this.advConfig.SD }));
-                            ScanData myState = new ScanData((num == SC.SC_Black) ? ((short)SC.SC_Gay) : num, num2, num3, 0, num5, this.isUserSetRange, this.szPix, this.isChanegDPI, this.zoom_Data, this.dSkinComboBox_xz.SelectedIndex, num4, this.dSkinComboBox_gs.SelectedIndex, this.dSkinComboBox_scms.SelectedIndex, !this.isSM, this.dSkinComboBox_qww.SelectedIndex == 1, this.dSkinChk_onePdf.Checked, this.isInsertToOnePdf);
+                            ScanData myState = new ScanData((color == SC.SC_Black) ? SC.SC_Gay : color, resolution, pageRange, 0, specScanMode, this.isUserSetRange, this.szPix, this.isChanegDPI, this.zoom_Data, this.dSkinComboBox_xz.SelectedIndex, displayRes, this.dSkinComboBox_gs.SelectedIndex, this.dSkinComboBox_scms.SelectedIndex, !this.isSM, this.dSkinComboBox_qww.SelectedIndex == 1, this.dSkinChk_onePdf.Checked, this.isInsertToOnePdf);
                             myState.SetConfig(this.advConfig.GAMMA, this.advConfig.FZ, this.advConfig.DBD, this.advConfig.LD, this.advConfig.ColorChange, this.advConfig.SD);
                             if (this.dSkinComboBox_scms.SelectedIndex != 0)
                             {
