@@ -45,7 +45,7 @@ namespace Melvenor.ScanApp
                 dSkinComboBox_fblv.SelectedIndex = Convert.ToInt32(baseConfig.Fblv);
                 dSkinComboBox_smqy.SelectedIndex = Convert.ToInt32(baseConfig.SMRange);
                 dSkinComboBox_qww.SelectedIndex = Convert.ToInt32(advConfig.DelWW);
-                dSkinComboBox_xz.SelectedIndex = Convert.ToInt32(advConfig.Roate);
+                dSkinComboBox_xz.SelectedIndex = Convert.ToInt32(advConfig.Rotate);
                 Location = formConfig.FormPoint;
                 Size = formConfig.FormSize;
             }
@@ -70,7 +70,7 @@ namespace Melvenor.ScanApp
                 baseConfig.Fblv = dSkinComboBox_fblv.SelectedIndex.ToString();
                 baseConfig.SMRange = dSkinComboBox_smqy.SelectedIndex.ToString();
                 advConfig.DelWW= dSkinComboBox_qww.SelectedIndex.ToString();
-                advConfig.Roate= dSkinComboBox_xz.SelectedIndex.ToString();
+                advConfig.Rotate= dSkinComboBox_xz.SelectedIndex.ToString();
                 baseConfig.Save();
                 advConfig.Save();
                 formConfig.Save();
@@ -97,7 +97,7 @@ namespace Melvenor.ScanApp
                 baseConfig.Fblv = dSkinComboBox_fblv.SelectedIndex.ToString();
                 baseConfig.SMRange = dSkinComboBox_smqy.SelectedIndex.ToString();
                 advConfig.DelWW = dSkinComboBox_qww.SelectedIndex.ToString();
-                advConfig.Roate = dSkinComboBox_xz.SelectedIndex.ToString();
+                advConfig.Rotate = dSkinComboBox_xz.SelectedIndex.ToString();
                 using (StreamWriter stream=new StreamWriter(iniFile))
                 {
                     stream.Write(baseConfig.ToString());

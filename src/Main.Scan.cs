@@ -126,7 +126,7 @@ namespace Melvenor.ScanApp
                             break;
 
                         case 1:
-                            color = SC.SC_Gay;
+                            color = SC.SC_Gray;
                             break;
 
                         case 2:
@@ -137,17 +137,17 @@ namespace Melvenor.ScanApp
                             color = SC.SC_Color;
                             break;
                     }
-                    this.isChanegDPI = false;
+                    this.isChangeDPI = false;
                     switch (this.dSkinComboBox_fblv.SelectedIndex)
                     {
                         case 0:
-                            this.isChanegDPI = true;
+                            this.isChangeDPI = true;
                             this.zoom_Data = -2;
                             resolution = FBLV.FBLV_150;
                             break;
 
                         case 1:
-                            this.isChanegDPI = true;
+                            this.isChangeDPI = true;
                             this.zoom_Data = -3;
                             resolution = FBLV.FBLV_300;
                             break;
@@ -165,7 +165,7 @@ namespace Melvenor.ScanApp
                             break;
 
                         case 5:
-                            this.isChanegDPI = true;
+                            this.isChangeDPI = true;
                             this.zoom_Data = 2;
                             resolution = FBLV.FBLV_600;
                             break;
@@ -253,7 +253,7 @@ namespace Melvenor.ScanApp
                     this.bkWorker.RunWorkerAsync();
                     LogHelper.Init().WriterLog(string.Format("startpreview color:{0}, dpi:{1},size:{2}({3},{4}), rotate:{5}, format:{6}, dosharp:{7}", new object[] { color, displayRes, pageRange, this.szPix.Width, this.szPix.Height, this.dSkinComboBox_xz.SelectedIndex, this.dSkinComboBox_gs.SelectedIndex, this.dSkinComboBox_qww.SelectedIndex }));
                     LogHelper.Init().WriterLog(string.Format("adv GAMMA:{0}, FZ:{1},DBD:{2}, LD:{3}, ColorChange:{4}, SD:{5}", new object[] { this.advConfig.GAMMA, this.advConfig.FZ, this.advConfig.DBD, this.advConfig.LD, this.advConfig.ColorChange, this.advConfig.SD }));
-                    ScanData myState = new ScanData((color == SC.SC_Black) ? SC.SC_Gay : color, resolution, pageRange, 0, specScanMode, this.isUserSetRange, this.szPix, this.isChanegDPI, this.zoom_Data, this.dSkinComboBox_xz.SelectedIndex, displayRes, this.dSkinComboBox_gs.SelectedIndex, this.dSkinComboBox_scms.SelectedIndex, !this.isSM, this.dSkinComboBox_qww.SelectedIndex == 1, false, false);
+                    ScanData myState = new ScanData((color == SC.SC_Black) ? SC.SC_Gray : color, resolution, pageRange, 0, specScanMode, this.isUserSetRange, this.szPix, this.isChangeDPI, this.zoom_Data, this.dSkinComboBox_xz.SelectedIndex, displayRes, this.dSkinComboBox_gs.SelectedIndex, this.dSkinComboBox_scms.SelectedIndex, !this.isSM, this.dSkinComboBox_qww.SelectedIndex == 1, false, false);
                     myState.SetConfig(this.advConfig.GAMMA, this.advConfig.FZ, this.advConfig.DBD, this.advConfig.LD, this.advConfig.ColorChange, this.advConfig.SD);
                     if (this.dSkinComboBox_scms.SelectedIndex != 0)
                     {
@@ -264,7 +264,7 @@ namespace Melvenor.ScanApp
                     this.scan.AddMessageFilter();
                     this.iTimeOutCount = 0;
                     this.bCancelled = false;
-                    this.bImageProess = false;
+                    this.bImageProcess = false;
                     Task task = new Task(delegate (object state)
                     {
                         LogHelper.Init().WriterLog("StartPrview,start");
@@ -319,7 +319,7 @@ namespace Melvenor.ScanApp
             LogHelper.Init().WriterLog("ProgressChanged" + e.ProgressPercentage);
             this.iTimeOutCount++;
             LogHelper.Init().WriterLog("iTimeOutCount= " + this.iTimeOutCount);
-            if ((this.iTimeOutCount > 50) && (e.ProgressPercentage <= 70) && (!this.bCancelled && !this.bImageProess))
+            if ((this.iTimeOutCount > 50) && (e.ProgressPercentage <= 70) && (!this.bCancelled && !this.bImageProcess))
             {
                 this.bCancelled = true;
                 this.scan_PassDataBetweenForm(this, new PassDataEventArgs("timeout"));
@@ -501,7 +501,7 @@ namespace Melvenor.ScanApp
                                     break;
 
                                 case 1:
-                                    color = SC.SC_Gay;
+                                    color = SC.SC_Gray;
                                     this.picMode = 1;
                                     break;
 
@@ -515,18 +515,18 @@ namespace Melvenor.ScanApp
                                     this.picMode = 0;
                                     break;
                             }
-                            this.isChanegDPI = false;
+                            this.isChangeDPI = false;
                             switch (this.dSkinComboBox_fblv.SelectedIndex)
                             {
                                 case 0:
-                                    this.isChanegDPI = true;
+                                    this.isChangeDPI = true;
                                     this.zoom_Data = -2;
                                     resolution = FBLV.FBLV_150;
                                     this.picDpi = FBLV.FBLV_75;
                                     break;
 
                                 case 1:
-                                    this.isChanegDPI = true;
+                                    this.isChangeDPI = true;
                                     this.zoom_Data = -3;
                                     resolution = FBLV.FBLV_300;
                                     this.picDpi = FBLV.FBLV_100;
@@ -548,7 +548,7 @@ namespace Melvenor.ScanApp
                                     break;
 
                                 case 5:
-                                    this.isChanegDPI = true;
+                                    this.isChangeDPI = true;
                                     this.zoom_Data = 2;
                                     resolution = FBLV.FBLV_600;
                                     this.picDpi = FBLV.FBLV_1200;
@@ -638,7 +638,7 @@ namespace Melvenor.ScanApp
                             this.bkWorker.RunWorkerAsync();
                             LogHelper.Init().WriterLog(string.Format("startscan color:{0}, dpi:{1},size:{2}({3},{4}), rotate:{5}, format:{6}, dosharp:{7}", new object[] { color, displayRes, pageRange, this.szPix.Width, this.szPix.Height, this.dSkinComboBox_xz.SelectedIndex, this.dSkinComboBox_gs.SelectedIndex, this.dSkinComboBox_qww.SelectedIndex }));
                             LogHelper.Init().WriterLog(string.Format("adv GAMMA:{0}, FZ:{1}, DBD:{2}, LD:{3}, ColorChange:{4}, SD:{5}", new object[] { this.advConfig.GAMMA, this.advConfig.FZ, this.advConfig.DBD, this.advConfig.LD, this.advConfig.ColorChange, this.advConfig.SD }));
-                            ScanData myState = new ScanData((color == SC.SC_Black) ? SC.SC_Gay : color, resolution, pageRange, 0, specScanMode, this.isUserSetRange, this.szPix, this.isChanegDPI, this.zoom_Data, this.dSkinComboBox_xz.SelectedIndex, displayRes, this.dSkinComboBox_gs.SelectedIndex, this.dSkinComboBox_scms.SelectedIndex, !this.isSM, this.dSkinComboBox_qww.SelectedIndex == 1, this.dSkinChk_onePdf.Checked, this.isInsertToOnePdf);
+                            ScanData myState = new ScanData((color == SC.SC_Black) ? SC.SC_Gray : color, resolution, pageRange, 0, specScanMode, this.isUserSetRange, this.szPix, this.isChangeDPI, this.zoom_Data, this.dSkinComboBox_xz.SelectedIndex, displayRes, this.dSkinComboBox_gs.SelectedIndex, this.dSkinComboBox_scms.SelectedIndex, !this.isSM, this.dSkinComboBox_qww.SelectedIndex == 1, this.dSkinChk_onePdf.Checked, this.isInsertToOnePdf);
                             myState.SetConfig(this.advConfig.GAMMA, this.advConfig.FZ, this.advConfig.DBD, this.advConfig.LD, this.advConfig.ColorChange, this.advConfig.SD);
                             if (this.dSkinComboBox_scms.SelectedIndex != 0)
                             {
@@ -649,7 +649,7 @@ namespace Melvenor.ScanApp
                             this.scan.AddMessageFilter();
                             this.iTimeOutCount = 0;
                             this.bCancelled = false;
-                            this.bImageProess = false;
+                            this.bImageProcess = false;
                             Task task = new Task(delegate (object state)
                             {
                                 LogHelper.Init().WriterLog("StartScan,start");

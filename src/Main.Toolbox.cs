@@ -150,7 +150,7 @@ namespace Melvenor.ScanApp
                     dl.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
                     dl.BackColor = this.dSkinComboBox_xz.BaseColor;
                     dl.MouseEnter += new EventHandler<MouseEventArgs>(DuiLabelMouseEnter);
-                    dl.MouseLeave += new EventHandler(DuiLabelMouseLeaver);
+                    dl.MouseLeave += new EventHandler(DuiLabelMouseLeave);
                     dl.Size = new Size(this.dSkinComboBox_qww.Width - 3, this.dSkinComboBox_qww.Height - 2);
                     this.dSkinComboBox_gs.Items.Add(dl);
                 }
@@ -172,7 +172,7 @@ namespace Melvenor.ScanApp
                         dl.BackColor = this.dSkinComboBox_xz.BaseColor;
                     }
                     dl.MouseEnter += new EventHandler<MouseEventArgs>(DuiLabelMouseEnter);
-                    dl.MouseLeave += new EventHandler(DuiLabelMouseLeaver);
+                    dl.MouseLeave += new EventHandler(DuiLabelMouseLeave);
                     dl.Size = new Size(this.dSkinComboBox_qww.Width - 3, this.dSkinComboBox_qww.Height - 2);
                     this.dSkinComboBox_smms.Items.Add(dl);
                 }
@@ -191,7 +191,7 @@ namespace Melvenor.ScanApp
                     dl.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
                     dl.BackColor = this.dSkinComboBox_xz.BaseColor;
                     dl.MouseEnter += new EventHandler<MouseEventArgs>(DuiLabelMouseEnter);
-                    dl.MouseLeave += new EventHandler(DuiLabelMouseLeaver);
+                    dl.MouseLeave += new EventHandler(DuiLabelMouseLeave);
                     dl.Size = new Size(this.dSkinComboBox_qww.Width - 3, this.dSkinComboBox_qww.Height - 2);
                     this.dSkinComboBox_scms.Items.Add(dl);
                 }
@@ -213,7 +213,7 @@ namespace Melvenor.ScanApp
                     dl.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
                     dl.BackColor = this.dSkinComboBox_xz.BaseColor;
                     dl.MouseEnter += new EventHandler<MouseEventArgs>(DuiLabelMouseEnter);
-                    dl.MouseLeave += new EventHandler(DuiLabelMouseLeaver);
+                    dl.MouseLeave += new EventHandler(DuiLabelMouseLeave);
                     dl.Size = new Size(this.dSkinComboBox_qww.Width - 3, this.dSkinComboBox_qww.Height - 2);
                     this.dSkinComboBox_fblv.Items.Add(dl);
                 }
@@ -235,7 +235,7 @@ namespace Melvenor.ScanApp
                     dl.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
                     dl.BackColor = this.dSkinComboBox_xz.BaseColor;
                     dl.MouseEnter += new EventHandler<MouseEventArgs>(DuiLabelMouseEnter);
-                    dl.MouseLeave += new EventHandler(DuiLabelMouseLeaver);
+                    dl.MouseLeave += new EventHandler(DuiLabelMouseLeave);
                     dl.Size = new Size(this.dSkinComboBox_qww.Width - 3, this.dSkinComboBox_qww.Height - 2);
                     this.dSkinComboBox_smqy.Items.Add(dl);
                 }
@@ -252,7 +252,7 @@ namespace Melvenor.ScanApp
                     dl.TextRenderMode = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
                     dl.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
                     dl.MouseEnter += new EventHandler<MouseEventArgs>(DuiLabelMouseEnter);
-                    dl.MouseLeave += new EventHandler(DuiLabelMouseLeaver);
+                    dl.MouseLeave += new EventHandler(DuiLabelMouseLeave);
                     dl.Size = new Size(this.dSkinComboBox_qww.Width - 3, this.dSkinComboBox_qww.Height - 2);
                     this.dSkinComboBox_qww.Items.Add(dl);
                 }
@@ -272,7 +272,7 @@ namespace Melvenor.ScanApp
                     dl.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
                     dl.BackColor = this.dSkinComboBox_xz.BaseColor;
                     dl.MouseEnter += new EventHandler<MouseEventArgs>(DuiLabelMouseEnter);
-                    dl.MouseLeave += new EventHandler(DuiLabelMouseLeaver);
+                    dl.MouseLeave += new EventHandler(DuiLabelMouseLeave);
                     dl.Size = new Size(this.dSkinComboBox_qww.Width - 3, this.dSkinComboBox_qww.Height - 2);
                     this.dSkinComboBox_xz.Items.Add(dl);
                 }
@@ -299,7 +299,7 @@ namespace Melvenor.ScanApp
             }
 
         }
-        void DuiLabelMouseLeaver(object sender, EventArgs e)
+        void DuiLabelMouseLeave(object sender, EventArgs e)
         {
             try
             {

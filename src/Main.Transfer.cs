@@ -190,7 +190,7 @@ namespace Melvenor.ScanApp
                                                         imageMailList = null;
                                                         imageMailList = new List<string>();
                                                         imageIndex = 0;
-                                                        bImageProess = true;
+                                                        bImageProcess = true;
                                                         nScanPage = 0;
                                                     }
                                                     else
@@ -591,7 +591,7 @@ namespace Melvenor.ScanApp
             barForm = null;
         }
 
-        private void dSkinPanel_Centet_right_ControlAdded(object sender, ControlEventArgs e)
+        private void dSkinPanel_Center_right_ControlAdded(object sender, ControlEventArgs e)
         {
         }
 

@@ -717,7 +717,7 @@ namespace Melvenor.ScanApp
                 dSkinComboBox_fblv.SelectedIndex = Convert.ToInt32(baseConfig.Fblv);
                 dSkinComboBox_smqy.SelectedIndex = Convert.ToInt32(baseConfig.SMRange);
                 dSkinComboBox_qww.SelectedIndex = Convert.ToInt32(advConfig.DelWW);
-                dSkinComboBox_xz.SelectedIndex = Convert.ToInt32(advConfig.Roate);
+                dSkinComboBox_xz.SelectedIndex = Convert.ToInt32(advConfig.Rotate);
                 if (formConfig.ImageDetail == "0")
                 {
                     isOutputFolder = true;
@@ -752,7 +752,7 @@ namespace Melvenor.ScanApp
                 dSkinTextBox_x.Text = baseConfig.CX.ToString();
                 dSkinTextBox_y.Text = baseConfig.CY.ToString();
                 dSkinComboBox_qww.SelectedIndex = Convert.ToInt32(advConfig.DelWW);
-                dSkinComboBox_xz.SelectedIndex = Convert.ToInt32(advConfig.Roate);
+                dSkinComboBox_xz.SelectedIndex = Convert.ToInt32(advConfig.Rotate);
                 if (formConfig.ImageDetail == "0")
                 {
                     isOutputFolder = true;

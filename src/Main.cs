@@ -68,7 +68,7 @@ namespace Melvenor.ScanApp
 
         public int iTimeOutCount = 0;
         public bool bCancelled;		// true if the user clicks the Cancel-Button
-        public bool bImageProess = false;
+        public bool bImageProcess = false;
 
         private int picDpi = 300;
         private bool IsSP;
@@ -102,7 +102,7 @@ namespace Melvenor.ScanApp
         private const int MIN_WINDOWS_HEIGHT = 632 + 41;
         private bool isSM = false;
         private bool isUserSetRange = false;
-        private bool isChanegDPI = false;
+        private bool isChangeDPI = false;
 
         private Image image_Source = null;
         //定义变量用来加载图片

@@ -378,9 +378,9 @@ namespace Melvenor.ScanApp
                         cutSourceImage.Dispose();
                     }
 
-                    if (Sd.IsChanegDPI)
+                    if (Sd.IsChangeDPI)
                     {
-                        LogHelper.Init().WriterLog("IsChanegDPI ");
+                        LogHelper.Init().WriterLog("IsChangeDPI ");
                         File.Move(fileName, fileName + ".bak");
                         if (Sd.Zoom < 0)
                         {

@@ -11,7 +11,7 @@ namespace Melvenor.ScanApp.Model
             var ini = new IniHelper(Path.Combine(Data.StaticData.DataFolder, Data.StaticData.SettingFile));
             DelWW = ini.ReadValue(section: "adv", key: "qww");
             ColorChange = Convert.ToInt32(ini.ReadValue(section: "adv", key: "tsxz"));
-            Roate = ini.ReadValue(section: "adv", key: "xz");
+            Rotate = ini.ReadValue(section: "adv", key: "xz");
             LD = Convert.ToInt32(ini.ReadValue(section: "adv", key: "ld"));
             DBD = Convert.ToInt32(ini.ReadValue(section: "adv", key: "dbd"));
             FZ = Convert.ToInt32(ini.ReadValue(section: "adv", key: "fz"));
@@ -24,7 +24,7 @@ namespace Melvenor.ScanApp.Model
             var ini = new IniHelper(iniFile);
             DelWW = ini.ReadValue(section: "adv", key: "qww");
             ColorChange = Convert.ToInt32(ini.ReadValue(section: "adv", key: "tsxz"));
-            Roate = ini.ReadValue(section: "adv", key: "xz");
+            Rotate = ini.ReadValue(section: "adv", key: "xz");
             LD = Convert.ToInt32(ini.ReadValue(section: "adv", key: "ld"));
             DBD = Convert.ToInt32(ini.ReadValue(section: "adv", key: "dbd"));
             FZ = Convert.ToInt32(ini.ReadValue(section: "adv", key: "fz"));
@@ -39,7 +39,7 @@ namespace Melvenor.ScanApp.Model
         public int ColorChange { get; set; }
 
         //旋转
-        public string Roate { get; set; }
+        public string Rotate { get; set; }
 
         //亮度
         public int LD { get; set; }
@@ -58,7 +58,7 @@ namespace Melvenor.ScanApp.Model
 
         public override string ToString()
         {
-            return $"[adv]\r\nqww={DelWW}\r\ntsxz={ColorChange}\r\nxz={Roate}\r\nld={LD}\r\ndbd={DBD}\r\ngamma={GAMMA}\r\nfz={FZ}\r\nsd={SD}\r\n";
+            return $"[adv]\r\nqww={DelWW}\r\ntsxz={ColorChange}\r\nxz={Rotate}\r\nld={LD}\r\ndbd={DBD}\r\ngamma={GAMMA}\r\nfz={FZ}\r\nsd={SD}\r\n";
         }
 
         public void Save()
@@ -66,7 +66,7 @@ namespace Melvenor.ScanApp.Model
             var ini = new IniHelper(Path.Combine(Data.StaticData.DataFolder, Data.StaticData.SettingFile));
             ini.Write(section: "adv", key: "qww", value: DelWW);
             ini.Write(section: "adv", key: "tsxz", value: ColorChange.ToString());
-            ini.Write(section: "adv", key: "xz", value: Roate);
+            ini.Write(section: "adv", key: "xz", value: Rotate);
             ini.Write(section: "adv", key: "ld", value: LD.ToString());
             ini.Write(section: "adv", key: "dbd", value: DBD.ToString());
             ini.Write(section: "adv", key: "fz", value: FZ.ToString());

@@ -81,7 +81,7 @@ namespace ScanApp.Tests
         public void FeederScanSavesEveryPageInRequestedSizeAndColourMode()
         {
             Environment.SetEnvironmentVariable("TWAIN_PAGES", Document("a.bmp", Color.Black) + ":" + Document("b.bmp", Color.White));
-            var events = Scan(Data(SC.SC_Gay, PageRange.PageRange_A5, -1, 1, false), "image");
+            var events = Scan(Data(SC.SC_Gray, PageRange.PageRange_A5, -1, 1, false), "image");
             Assert.Contains(events, e => e.EventStr == "image");
             string[] files = Directory.GetFiles(StaticData.ImageFolder, "*.bmp");
             Array.Sort(files);

@@ -6,7 +6,7 @@ namespace Melvenor.ScanApp.Ex.SM
     public static class SC
     {
         public const short SC_Black = 0;
-        public const short SC_Gay = 1;
+        public const short SC_Gray = 1;
         public const short SC_Color = 2;
     }
 
@@ -37,7 +37,7 @@ namespace Melvenor.ScanApp.Ex.SM
     public class ScanData
     {
         public ScanData(short color, short resolutionRatio, short size, int brightness, short count, bool isUserSetRange, Size range,
-            bool isChanegDPI, int zoom, int rotate, int displayRes, int format, int displayColor, bool isPreview, bool doSharp,
+            bool isChangeDPI, int zoom, int rotate, int displayRes, int format, int displayColor, bool isPreview, bool doSharp,
             bool saveToOnePdfChecked, bool isInsertToOnePdf)
         {
             Color = color;
@@ -46,7 +46,7 @@ namespace Melvenor.ScanApp.Ex.SM
             Count = count;
             IsUserSetRange = isUserSetRange;
             Range = range;
-            IsChanegDPI = isChanegDPI;
+            IsChangeDPI = isChangeDPI;
             Zoom = zoom;
             Rotate = rotate;
             DisplayRes = displayRes;
@@ -75,7 +75,7 @@ namespace Melvenor.ScanApp.Ex.SM
         public short Count { get; set; }
         public bool IsUserSetRange { get; set; }
         public Size Range { get; set; }
-        public bool IsChanegDPI { get; set; }
+        public bool IsChangeDPI { get; set; }
         public int Zoom { get; set; }
         public int Rotate { get; set; }
         public int DisplayRes { get; set; }
