@@ -427,16 +427,16 @@ namespace Melvenor.ScanApp
             this.dSkinToolStrip2.Name = "dSkinToolStrip2";
             this.toolStripButton_adv_lddbd.Name = "toolStripButton_adv_lddbd";
             this.toolStripButton_adv_lddbd.Text = "Lighteness / Contrast";
-            this.toolStripButton_adv_lddbd.Click += new System.EventHandler(this.toolStripButton7_Click);
+            this.toolStripButton_adv_lddbd.Click += new System.EventHandler(this.toolStripButton_adv_lddbd_Click);
             this.toolStripButton_adv_gamma.Name = "toolStripButton_adv_gamma";
             this.toolStripButton_adv_gamma.Text = "GAMMA / Threshold";
-            this.toolStripButton_adv_gamma.Click += new System.EventHandler(this.toolStripButton8_Click);
+            this.toolStripButton_adv_gamma.Click += new System.EventHandler(this.toolStripButton_adv_gamma_Click);
             this.toolStripButton_adv_ysxz.Name = "toolStripButton_adv_ysxz";
             this.toolStripButton_adv_ysxz.Text = "Color correction";
-            this.toolStripButton_adv_ysxz.Click += new System.EventHandler(this.toolStripButton9_Click);
+            this.toolStripButton_adv_ysxz.Click += new System.EventHandler(this.toolStripButton_adv_ysxz_Click);
             this.toolStripButton_adv_sd.Name = "toolStripButton_adv_sd";
             this.toolStripButton_adv_sd.Text = "Tone";
-            this.toolStripButton_adv_sd.Click += new System.EventHandler(this.toolStripButton10_Click);
+            this.toolStripButton_adv_sd.Click += new System.EventHandler(this.toolStripButton_adv_sd_Click);
             //
             // dSkinPanel_Center_right：图片显示区
             //

@@ -368,7 +368,7 @@ namespace Melvenor.ScanApp
         }
         #endregion
         #region 细节调整
-        void toolStripButton7_Click(object sender, EventArgs e)
+        void toolStripButton_adv_lddbd_Click(object sender, EventArgs e)
         {
             this.Enabled = false;
             detailForm = new F_ImageDetail();
@@ -406,7 +406,7 @@ namespace Melvenor.ScanApp
             f.dSkinTextBox2.Visible = false ;
         }
 
-        void toolStripButton8_Click(object sender, EventArgs e)
+        void toolStripButton_adv_gamma_Click(object sender, EventArgs e)
         {
             this.Enabled = false;
             detailForm = new F_ImageDetail();
@@ -453,7 +453,7 @@ namespace Melvenor.ScanApp
             detailForm.Show();
         }
 
-        void toolStripButton9_Click(object sender, EventArgs e)
+        void toolStripButton_adv_ysxz_Click(object sender, EventArgs e)
         {
             this.Enabled = false;
             detailForm = new F_ImageDetail();
@@ -473,7 +473,7 @@ namespace Melvenor.ScanApp
             detailForm.Show();
         }
 
-        void toolStripButton10_Click(object sender, EventArgs e)
+        void toolStripButton_adv_sd_Click(object sender, EventArgs e)
         {
             this.Enabled = false;
             detailForm = new F_ImageDetail();

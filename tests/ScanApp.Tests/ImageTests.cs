@@ -314,7 +314,7 @@ namespace ScanApp.Tests
             {
                 StaticData._ViewBitmap = Picture();
                 Bitmap preview;
-                var f = OpenDialog(main, "toolStripButton7_Click", 60, out preview);
+                var f = OpenDialog(main, "toolStripButton_adv_lddbd_Click", 60, out preview);
                 Assert.Equal("60", f.dSkinTextBox1.Text);
                 Assert.Equal(Math.Min(255, StaticData._ViewBitmap.GetPixel(20, 20).R + 60), preview.GetPixel(20, 20).R);
                 Click(f, "button_ok_Click");
@@ -334,7 +334,7 @@ namespace ScanApp.Tests
             {
                 StaticData._ViewBitmap = Picture();
                 Bitmap preview;
-                var f = OpenDialog(main, "toolStripButton8_Click", 25, out preview);
+                var f = OpenDialog(main, "toolStripButton_adv_gamma_Click", 25, out preview);
                 Assert.Equal((2.5).ToString(), f.dSkinTextBox1.Text);
                 Assert.True(preview.GetPixel(50, 40).R > StaticData._ViewBitmap.GetPixel(50, 40).R);
                 Click(f, "button_cancel_Click");
