@@ -580,8 +580,7 @@ namespace Melvenor.ScanApp
                 pictureBox1.Height = System.Convert.ToInt32(image_Source.Height * imageZoom);
                 pictureBox1.Width = System.Convert.ToInt32(image_Source.Width * imageZoom);
                 int i = dSkinPanel_Center_right.Width - pictureBox1.Width;
-                System.Windows.Forms.Padding padding0 = new Padding(i / 2, 0, 0, 0);
-                pictureBox1.Margin = padding0;
+                pictureBox1.Margin = new Padding(i / 2, 0, 0, 0);
                 toolStripLabel_imageZoom.Text = string.Format("{0:0%}", imageZoom);
             }
             catch (Exception ex)

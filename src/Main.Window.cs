@@ -360,7 +360,7 @@ namespace Melvenor.ScanApp
                     pictureBox1.Image = image_Source;
                     if (dSkinPanel_Center_right.Size.Height > dSkinPanel_Center_right.Size.Width / (image_Source.Width * 1.0 / image_Source.Height))
                     {
-                        imageZoom = (dSkinPanel_Center_right.Size.Width - 20) * 1.0 / image_Source.Width; ;
+                        imageZoom = (dSkinPanel_Center_right.Size.Width - 20) * 1.0 / image_Source.Width;
                     }
                     else
                     {
@@ -460,7 +460,7 @@ namespace Melvenor.ScanApp
                     {
                         if (dSkinPanel_Center_right.Size.Height > dSkinPanel_Center_right.Size.Width / (image_Source.Width * 1.0 / image_Source.Height))
                         {
-                            imageZoom = (dSkinPanel_Center_right.Size.Width - 20) * 1.0 / image_Source.Width; ;
+                            imageZoom = (dSkinPanel_Center_right.Size.Width - 20) * 1.0 / image_Source.Width;
                         }
                         else
                         {

@@ -118,7 +118,6 @@ namespace Melvenor.ScanApp
 
         private IContainer components;
         private PictureBox pictureBox1;
-        private DuiLabel object_31fc82ac_9bc8_4912_a3f4_873f0d87000c;
         private DuiLabel duiLabel1;
         private DSkinPanel dSkinPanel_top;
         private DSkinMenuStrip dSkinMenuStrip1;

@@ -174,8 +174,7 @@ namespace Melvenor.ScanApp
         private bool Scanning(Melvenor.ScanApp.Ex.SM.ScanData sd)
         {
             LogHelper.Init().WriterLog("Scanning start");
-            bool r = tw.Acquire(sd.Color, sd.ResolutionRatio, sd.Size, 0, sd.Count);
-            return r;
+            return tw.Acquire(sd.Color, sd.ResolutionRatio, sd.Size, 0, sd.Count);
         }
 
         /// <summary>
@@ -243,19 +242,17 @@ namespace Melvenor.ScanApp
                                         break;
                                     }
                                     Byte[] Response = Serialize(pics);
-                                    COPYDATASTRUCT cpData;
-                                    cpData = new COPYDATASTRUCT();
-                                    cpData.dwData = (int)100;
+                                    COPYDATASTRUCT cpData = new COPYDATASTRUCT();
+                                    cpData.dwData = 100;
                                     cpData.cbData = Response.Length;
                                     cpData.lpData = Marshal.AllocHGlobal(Response.Length);
                                     Marshal.Copy(Response, 0, cpData.lpData, Response.Length);
                                     //发送消息的结构
-                                    IntPtr mct = System.IntPtr.Zero;
-                                    mct = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(COPYDATASTRUCT)));
+                                    IntPtr mct = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(COPYDATASTRUCT)));
                                     Marshal.StructureToPtr(cpData, mct, true);
                                     LogHelper.Init().WriterLog("TransferPictures ok1");
                                     //callback
-                                    PostMessage((IntPtr)myHandle, 0x0410, (uint)16, mct);
+                                    PostMessage((IntPtr)myHandle, 0x0410, 16, mct);
                                     Thread.Sleep(500);
                                 }
                                 LogHelper.Init().WriterLog("TransferReady:finish");
@@ -386,9 +383,9 @@ namespace Melvenor.ScanApp
                         {
                             using (Bitmap b = new Bitmap(fileName + ".bak"))
                             {
-                                Image aaa = ImageHelper.ResizeImageByPercent(b, (-1.0 / Sd.Zoom));
-                                aaa.Save(fileName, ImageFormat.Bmp);
-                                aaa.Dispose();
+                                Image resized = ImageHelper.ResizeImageByPercent(b, (-1.0 / Sd.Zoom));
+                                resized.Save(fileName, ImageFormat.Bmp);
+                                resized.Dispose();
                                 b.Dispose();
                             }
                         }
@@ -397,9 +394,9 @@ namespace Melvenor.ScanApp
                             using (Bitmap b = new Bitmap(fileName + ".bak"))
                             {
                                 LogHelper.Init().WriterLog(string.Format("resize image bmp {0} {1} {2}", b.Width, b.Height, Sd.Zoom));
-                                Image aaa = ImageHelper.ResizeImageByPercent(b, Sd.Zoom);
-                                aaa.Save(fileName, ImageFormat.Bmp);
-                                aaa.Dispose();
+                                Image resized = ImageHelper.ResizeImageByPercent(b, Sd.Zoom);
+                                resized.Save(fileName, ImageFormat.Bmp);
+                                resized.Dispose();
                                 b.Dispose();
                             }
                         }
